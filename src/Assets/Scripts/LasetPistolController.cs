@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class LaserPistolController : GrabbaleController
+{
+    private Vector3 targetRotationV;
+    public bool isPickedUp;
+
+    private GameObject laserBeam;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        laserBeam = transform.GetChild(0).gameObject;
+        targetRotationV = new Vector3(0, 0, 20);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (isRotating)
+        {
+            targetRotation = Quaternion.Euler(targetRotationV);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, 500.0f * Time.deltaTime);
+            if (Quaternion.Angle(transform.rotation, targetRotation) < 5f)
+            {
+                transform.rotation = targetRotation;
+                isRotating = false;
+            }
+        }
+    }
+
+    public override void additionalPickupOptions()
+    {
+        targetRotation = Quaternion.Euler(targetRotationV);
+        isPickedUp = true;
+    }
+
+    public override void additionalReleaseOptions()
+    {
+        
+        isPickedUp = false;
+    }
+
+    public override void pickupSound()
+    {
+        return;
+    }
+}
