@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AIHelper : MonoBehaviour
+{
+    public AudioClip[] voiceLines;
+    public string[] subtitles;
+    public Text subtitleText;
+
+    private AudioSource audioSource;
+
+    // Use this for initialization
+    void Start()
+    {
+        audioSource = GetComponent<AudioSource>();
+        subtitleText.enabled = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Hide the subtitle once the line is over
+        if (!audioSource.isPlaying)
+        {
+            subtitleText.enabled = false;
+        }
+    }
+
+    public void playAudio(int id)
+    {
+        audioSource.Stop();
+        audioSource.clip = voiceLines[id];
+        audioSource.volume = PlayerPrefs.GetFloat("AIVolume", 1f);
+        audioSource.Play();
+
+        subtitleText.text = subtitles[id];
+        setSubtitles();
+    }
+
+    public void setVolume()
+    {
+        audioSource.volume = PlayerPrefs.GetFloat("AIVolume", 1f);
+    }
+
+    public void setSubtitles()
+    {
+        subtitleText.enabled = audioSource.isPlaying && PlayerPrefs.GetInt("AISubtitles", 1) == 1;
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The host's part for the tests: a fresh engine stand-in for each test, and short ways to build scene objects.
+public abstract class HostTest : IDisposable
+{
+	readonly string prefs = Path.GetTempFileName();
+
+	protected HostTest()
+	{
+		EngineHost.Reset();
+		EngineHost.PrefsPath = prefs;
+	}
+
+	public virtual void Dispose()
+	{
+		EngineHost.Reset();
+		File.Delete(prefs);
+	}
+
+	protected static GameObject Obj(string name, string tag = null, GameObject parent = null, Vector3 position = default)
+	{
+		var go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		go.transform.position = position;
+		return go;
+	}
+
+	protected static T Add<T>(GameObject go, Action<T> init = null) where T : Component, new()
+	{
+		T c = go.AddComponent<T>();
+		init?.Invoke(c);
+		return c;
+	}
+
+	// Registers the scene under its name with its builder, loads it and steps once so that it exists.
+	protected static void Load(string scene, Action build)
+	{
+		EngineHost.RegisterScene(scene, build);
+		SceneManager.LoadScene(scene);
+		EngineHost.Step();
+	}
+}
