@@ -143,10 +143,17 @@ namespace UnityEngine
 		public static void ContactStay(GameObject a, GameObject b, Vector3 relativeVelocity = default) => Touch(a, b, relativeVelocity, "OnCollisionStay");
 		public static void ContactExit(GameObject a, GameObject b, Vector3 relativeVelocity = default) => Touch(a, b, relativeVelocity, "OnCollisionExit");
 
+		// The collider a side touches with: its first enabled one, else its first (disabled) one, else none.
+		static Collider Touching(GameObject g)
+		{
+			Collider[] all = g.GetComponentsInChildren<Collider>();
+			return Array.Find(all, c => c.enabled) ?? (all.Length > 0 ? all[0] : null);
+		}
+
 		// Both sides hear of the other, unless a collider is disabled or the pair is ignored; no collider still touches.
 		static void Touch(GameObject a, GameObject b, Vector3 v, string message)
 		{
-			Collider ca = a.GetComponentInChildren<Collider>(), cb = b.GetComponentInChildren<Collider>();
+			Collider ca = Touching(a), cb = Touching(b);
 			if (ca != null && !ca.enabled || cb != null && !cb.enabled || Physics.Ignored(ca, cb)) return;
 			Send(a, message, new Collision { gameObject = b, transform = b.transform, collider = cb, relativeVelocity = v });
 			Send(b, message, new Collision { gameObject = a, transform = a.transform, collider = ca, relativeVelocity = v });

@@ -16,6 +16,7 @@ public class PlanetInhabitantController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		planetController.attract(transform);
 		if (!selectionCooldown) {
 			selectionCooldown = true;
 			moveForce = setNewMoveForce();

@@ -16,6 +16,7 @@ public class GameManager : MonoBehaviour
     public float scoreFactor1;
     public float scoreFactor2;
     public float scoreFactor3;
+    public GameObject scoreScreen;
 
     //Private
     private float startTime, skipTime;
@@ -162,6 +163,7 @@ public class GameManager : MonoBehaviour
         if (isWin)
         {
             isTimeUp = true;
+            scoreScreen.SetActive(true);
         }
         else
         {
