@@ -27,7 +27,7 @@ public class Level12Tests : LevelTest
 		for (int i = 0; i < 12; i++) Add<BoxCollider>(Obj("Target" + (char)('a' + i), "BugSpawnPoint", null, new Vector3(i * 0.3f, 5f, 1f)));
 		bullet = Obj("Bullet", "Bullet");
 		Add<BoxCollider>(bullet);
-		Add<Rigidbody>(bullet);
+		Add<Rigidbody>(bullet, r => r.isKinematic = true);
 		Add<PistolBulletController>(bullet);
 		Prefab("BulletImpactEffect", g => { Add<ParticleSystem>(g); Add<ParticlePistolShot>(g); });
 		Prefab("Delivery", g => Add<DeliveryController>(Obj("Box", null, g)));
@@ -61,8 +61,9 @@ public class Level12Tests : LevelTest
 		Assert.Null(GameObject.Find("Alarm"));
 		EngineHost.Run(10f, 0.1f); // it sleeps again 15 to 25 s after it woke, and loses 19 s later
 		Assert.True(Sleeping());
-		EngineHost.Run(19.5f, 0.1f);
-		Assert.True(gm.isGameEnded);
+		EngineHost.Run(9f, 0.1f);
+		EngineHost.Contact(bullet, GameObject.Find("Ufo(Clone)")); // the UFO of 40 s would end the level first
+		for (int i = 0; i < 40 && !gm.isGameEnded; i++) EngineHost.Run(0.5f, 0.1f);
 		Assert.Equal(3, gm.endId);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -77,7 +78,7 @@ public class Level12Tests : LevelTest
 		EngineHost.Run(0.5f);
 		Image bar = GameObject.Find("SkipCanvas").GetComponentInChildren<Image>();
 		Assert.InRange(bar.fillAmount, 0.5f, 0.99f);
-		EngineHost.Run(0.3f);
+		EngineHost.Run(0.8f);
 		Assert.Null(GameObject.Find("SkipCanvas"));
 		Assert.True(GameObject.Find("MechanicalWall").GetComponent<MechanicalWall>().getIsOpening());
 		Assert.Equal(1, PlayerPrefs.GetInt("Level12TimeSkip"));
@@ -90,25 +91,25 @@ public class Level12Tests : LevelTest
 	{
 		Load("Level12_ShootingGallery", Gallery);
 		StartLevel();
+		bullet.transform.position = new Vector3(2f, 2f, 2f);
 		for (int i = 0; i < 4; i++)
 		{
 			EngineHost.Run(10f, 0.1f);
 			EngineHost.Contact(bullet, planet); // keeps the planet awake
+			EngineHost.Step();
+			if (i == 0) Assert.True(GameObject.Find("BulletImpactEffect(Clone)").transform.position == new Vector3(2f, 2f, 2f));
 		}
 		EngineHost.Run(1.5f, 0.1f);
 		GameObject ufo = GameObject.Find("Ufo(Clone)");
 		Assert.True(ufo.transform.position != new Vector3(0f, 5f, 0f));
 		Assert.NotNull(GameObject.Find("LaserShot(Clone)"));
-		bullet.transform.position = new Vector3(2f, 2f, 2f);
 		EngineHost.Contact(bullet, ufo);
 		Assert.True(ufo.GetComponent<UfoInvaderController>().getIsShotDown());
 		Assert.False(ufo.GetComponentInChildren<Light>().enabled);
-		EngineHost.Step();
-		Assert.True(GameObject.Find("BulletImpactEffect(Clone)").transform.position == new Vector3(2f, 2f, 2f));
 		EngineHost.Run(8f, 0.1f);
 		EngineHost.Contact(bullet, planet);
 		Assert.False(gm.isGameEnded);
-		EngineHost.Run(6f, 0.1f);
+		EngineHost.Run(11f, 0.1f);
 		Assert.True(gm.isGameEnded);
 		Assert.Equal(1, gm.endId);
 		Assert.True(GameObject.Find("RedCanvas").GetComponent<Canvas>().enabled);

@@ -38,6 +38,7 @@ public class Level8Tests : LevelTest
 	}
 
 	static string Activity() => GameObject.Find("ActivityStatus").GetComponent<Text>().text;
+	int Asked() => Array.IndexOf(new[] { panel.symbol1, panel.symbol2, panel.symbol3, panel.symbol4 }, panel.GetComponentInChildren<RawImage>().texture) + 1;
 	static Texture Strike(int i) => GameObject.Find("Strike" + i).GetComponent<RawImage>().texture;
 
 	// The laser (which shoots along -x) rests on symbol i.
@@ -54,8 +55,7 @@ public class Level8Tests : LevelTest
 		StartLevel();
 		EngineHost.Run(8f, 0.1f);
 		Assert.Equal("ACTIVITY REQUIRED!", Activity());
-		Texture shown = panel.GetComponentInChildren<RawImage>().texture;
-		int asked = Array.IndexOf(new[] { panel.symbol1, panel.symbol2, panel.symbol3, panel.symbol4 }, shown) + 1;
+		int asked = Asked();
 		Assert.NotEqual(0, asked);
 		Aim(asked % 4 + 1);
 		Assert.Equal("ACTIVITY REQUIRED!", Activity());
@@ -74,14 +74,22 @@ public class Level8Tests : LevelTest
 	public void AnUnansweredSymbolCostsAStrikeAndTheThirdEndsTheLevel()
 	{
 		Load("Level8_NightShift", () => NightShift(30f));
+		UnityEngine.Random.InitState(2); // the two first symbols asked differ
 		StartLevel();
-		EngineHost.Run(30.5f, 0.1f);
+		EngineHost.Run(8f, 0.1f);
+		int first = Asked();
+		EngineHost.Run(22.5f, 0.1f);
 		Assert.Same(panel.strike, Strike(1));
 		Assert.NotSame(panel.strike, Strike(2));
 		Assert.Equal("NO ACTIVITY REQUIRED", Activity());
 		Assert.False(gm.isGameEnded);
+		// The next symbol asked turns the struck one off: the laser on it clears nothing.
+		while (Activity() != "ACTIVITY REQUIRED!") EngineHost.Step(0.1f);
+		Assert.NotEqual(first, Asked());
+		Aim(first);
+		Assert.Equal("ACTIVITY REQUIRED!", Activity());
+		laser.transform.position = new Vector3(5f, 10f, 5f);
 		while (!gm.isGameEnded && Time.time < 200f) EngineHost.Step(0.1f);
-		System.IO.File.WriteAllText("/tmp/l8time", Time.time + " " + (Time.time - 3.1f));
 		Assert.Equal(3, gm.endId);
 		Assert.Same(panel.strike, Strike(3));
 		Assert.Empty(EngineHost.Errors);
@@ -93,8 +101,7 @@ public class Level8Tests : LevelTest
 		Load("Level8_NightShift", () => NightShift());
 		StartLevel();
 		Vector3 start = stalker.transform.position;
-		EngineHost.Run(52f, 0.1f);
-		EngineHost.Run(4f, 0.1f);
+		EngineHost.Run(56f, 0.1f);
 		Assert.InRange(Vector3.Distance(stalker.transform.position, start), 0.5f, 0.7f);
 
 		Click(rattle);

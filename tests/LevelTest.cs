@@ -31,7 +31,7 @@ public abstract class LevelTest : HostTest
 	{
 		Sound<AIHelper>(Obj("AIHelper", "AIHelper"), a =>
 		{
-			a.voiceLines = Enumerable.Repeat(Clip(), 10).ToArray();
+			a.voiceLines = Enumerable.Range(0, 10).Select(i => Clip()).ToArray();
 			a.subtitles = new string[10];
 			a.subtitleText = Add<Text>(Obj("Subtitles"));
 		});
@@ -47,6 +47,12 @@ public abstract class LevelTest : HostTest
 		gm.startLevel();
 		EngineHost.Run(3.1f, 0.1f);
 		Assert.True(gm.isLevelStarted);
+	}
+
+	protected static bool Said(int line)
+	{
+		GameObject ai = GameObject.Find("AIHelper");
+		return ai.GetComponent<AudioSource>().clip == ai.GetComponent<AIHelper>().voiceLines[line];
 	}
 
 	protected static MechanicalWall Wall()

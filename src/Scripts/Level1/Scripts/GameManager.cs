@@ -466,7 +466,7 @@ public class GameManager : MonoBehaviour
                     StartCoroutine(prefabNameCooldown(deliveryController, "PistolWithLaser"));
                 }
                 GameObject.Find("RadioModel").GetComponent<RadioController>().changeSong(5);
-                GameObject.Find("Alarm").SetActive(false);
+                if (GameObject.Find("Alarm") != null) GameObject.Find("Alarm").SetActive(false);
                 GameObject.Find("ClockArrow").transform.rotation = Quaternion.Euler(new Vector3(GameObject.Find("ClockArrow").transform.rotation.x, GameObject.Find("ClockArrow").transform.rotation.y, GameObject.Find("ClockArrow").transform.rotation.z - 70));
                 GameObject.Find("ClockArrow2").transform.rotation = Quaternion.Euler(new Vector3(GameObject.Find("ClockArrow2").transform.rotation.x, GameObject.Find("ClockArrow2").transform.rotation.y, GameObject.Find("ClockArrow2").transform.rotation.z - 70));
                 aiHelper.playAudio(6);
@@ -898,7 +898,7 @@ public class GameManager : MonoBehaviour
             if (skipImage.fillAmount >= 1f && time < 23)
             {
                 startTime -= 24 - time;
-                GameObject.Find("Alarm").SetActive(false);
+                if (GameObject.Find("Alarm") != null) GameObject.Find("Alarm").SetActive(false);
                 GameObject.Find("ClockArrow").transform.rotation = Quaternion.Euler(new Vector3(GameObject.Find("ClockArrow").transform.rotation.x, GameObject.Find("ClockArrow").transform.rotation.y, GameObject.Find("ClockArrow").transform.rotation.z - 10));
                 aiHelper.playAudio(6);
                 GameObject.Find("Planet3").GetComponent<SleepyPlanet>().activateSleepyPlanet();

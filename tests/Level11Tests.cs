@@ -1,0 +1,123 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Level 11 (soundwave): violin strings played in the shown pattern make the planet happy; the phone and the radio's
+// noise drain it; the planet's panel decides the end.
+public class Level11Tests : LevelTest
+{
+	static readonly int[][] groups = { new[] { 1, 2, 3 }, new[] { 4, 3, 2 }, new[] { 5, 6, 7 }, new[] { 8, 7, 6 } };
+	GameObject fiddle, phone, cradle;
+	NoiseSource noise;
+
+	void Soundwave()
+	{
+		Manager();
+		Add<Camera>(Obj("Main Camera", "MainCamera", null, new Vector3(0f, 1f, -10f)));
+		Add<TentacleController>(Obj("MouseFollower"));
+		GameObject strings = Obj("RightPanelMask");
+		Add<RawImage>(Obj("Image", null, strings));
+		Sound<PanelViolinStrings>(strings, p => p.pattern1 = p.pattern2 = p.pattern3 = p.pattern4 = Clip(3f));
+		GameObject planet = Obj("LeftPanelMask");
+		Add<RawImage>(Obj("Image", null, planet));
+		Add<Text>(Obj("Happiness", null, planet));
+		Add<PanelMusicPlanet>(planet);
+		noise = Add<NoiseSource>(Obj("MiddlePanelMask"), n => { n.phoneTex = new Texture(); n.radioTex = new Texture(); n.emptyTex = new Texture(); });
+		Add<RawImage>(Obj("Image", null, noise.gameObject));
+		for (int i = 1; i <= 8; i++) Add<BoxCollider>(Sound<ViolinString>(Obj("String_" + i), s => s.stringSound = Clip(0.05f)).gameObject);
+		fiddle = Obj("ViolinFiddlestick", "Grabbable");
+		Add<BoxCollider>(fiddle);
+		Add<Rigidbody>(fiddle);
+		Add<Fiddlestick>(fiddle);
+		cradle = Obj("PhoneHandleOrigin", "PhoneHandleOrigin", Obj("Phone"), new Vector3(2f, 0f, 0f));
+		phone = Obj("HandlePhone", "Grabbable", null, cradle.transform.position);
+		Add<BoxCollider>(phone);
+		Add<Rigidbody>(phone, r => r.useGravity = false);
+		Sound<PhoneHandleController>(phone, p => p.handlePosition = cradle);
+		Sound<RadioController>(Obj("RadioModel"), r => { r.staticSound = Clip(); r.song10 = Clip(60f); r.forestChill = Clip(5f); });
+	}
+
+	static string Happiness => GameObject.Find("LeftPanelMask").GetComponentInChildren<Text>().text;
+
+	// The fiddlestick held by the tentacle plays the strings, group by group, until two patterns were played.
+	void PlayTwoPatterns()
+	{
+		for (int g = 0; g < 40; g++)
+		{
+			foreach (int s in groups[g % 4])
+			{
+				EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
+				EngineHost.Step();
+			}
+			if (Happiness == "100") return;
+			EngineHost.Run(1f, 0.05f);
+		}
+		Assert.Fail("two patterns not played");
+	}
+
+	[Fact]
+	public void StringsPlayedInTheShownPatternPlayItRaiseComboAndHappinessAndAfterTwoTheLevelActionsOpen()
+	{
+		Load("Level11_Soundwave", Soundwave);
+		StartLevel();
+		EngineHost.Run(6f, 0.1f);
+		Assert.Equal("60", Happiness);
+		Click(fiddle);
+		foreach (int s in groups[0]) EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
+		Assert.Equal("80", Happiness);
+		Assert.True(GameObject.Find("RightPanelMask").GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(1f, gm.scoreFactor2);
+		EngineHost.Run(1f, 0.05f);
+		PlayTwoPatterns();
+		EngineHost.Run(5.5f, 0.1f);
+		Assert.Equal(noise.phoneTex, noise.GetComponentInChildren<RawImage>().texture);
+		Assert.True(Said(2));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheRingingPhoneDrainsHappinessUntilPickedUpThenReturnsToItsCradleAndTheRadioNoiseDrainsToo()
+	{
+		Load("Level11_Soundwave", Soundwave);
+		StartLevel();
+		Click(fiddle);
+		PlayTwoPatterns();
+		Click();
+		EngineHost.Run(7f, 0.1f);
+		Assert.Equal("88", Happiness); // 6 each 1.5 s from the ring at 5 s
+		handler.transform.position = new Vector3(0f, 1f, 0f);
+		Click(phone);
+		EngineHost.Run(3f, 0.1f);
+		Assert.Equal("88", Happiness);
+		Click();
+		Assert.Equal(noise.emptyTex, noise.GetComponentInChildren<RawImage>().texture);
+		EngineHost.Run(1f, 0.1f);
+		Assert.True(phone.transform.position == cradle.transform.position);
+		EngineHost.Run(19f, 0.1f);
+		Assert.Equal(noise.radioTex, noise.GetComponentInChildren<RawImage>().texture);
+		Assert.Equal("84", Happiness);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ThePlanetLosesAt225sBelow250AndAtZeroHappiness()
+	{
+		Load("Level11_Soundwave", Soundwave);
+		StartLevel();
+		EngineHost.Run(229f, 0.1f);
+		Assert.False(gm.isGameEnded);
+		EngineHost.Run(1.5f, 0.1f);
+		Assert.Equal(1, gm.endId);
+		Assert.Equal(60f, gm.scoreFactor1);
+
+		EngineHost.Reset();
+		Load("Level11_Soundwave", Soundwave);
+		StartLevel();
+		Click(fiddle);
+		PlayTwoPatterns();
+		EngineHost.Run(33f, 0.1f);
+		Assert.True(gm.isGameEnded);
+		Assert.Equal(2, gm.endId);
+		Assert.Empty(EngineHost.Errors);
+	}
+}

@@ -1,0 +1,120 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Level 3 (robbery): the timetable diseases trees that the held sprayer cures, the sixth diseased tree loses the level;
+// robots walk to the desk and count, bullets kill them, and the wall closing at 189 s kills the rest.
+public class Level3Tests : LevelTest
+{
+	GameObject sprayer;
+
+	// What the timetable looks up up to 189 s: six trees, the desk, robot spawns and prefab, skip canvas, alarm, radio,
+	// pistol delivery, wall and riot sound; the sprayer on the desk, whose nozzle collider stays on while it is held.
+	void Robbery()
+	{
+		Manager();
+		Add<Image>(Obj("Fill", null, Obj("Panel", null, Obj("SkipCanvas"))));
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject tree = Obj("Tree", "SpawnPoint", null, new Vector3(i, 0f, 5f));
+			Add<BoxCollider>(tree);
+			Add<TreeController>(tree, t => t.diseaseEffect = Obj("Disease", null, tree));
+		}
+		Obj("HologramDevice");
+		Obj("RobotSpawn", "BugSpawnPoint", null, new Vector3(-10f, 0f, 0f));
+		Obj("RobotSpawn", "BugSpawnPoint", null, new Vector3(10f, 0f, 0f));
+		Prefab("Robot2", g => { Add<BoxCollider>(g); Add<Rigidbody>(g, r => r.useGravity = false); Add<RobotController>(g); }, "floorCollision");
+		Obj("Light", null, Sound<Alarm>(Obj("Alarm")).gameObject);
+		Sound<RadioController>(Obj("RadioModel"), r => r.staticSound = Clip());
+		Prefab("Delivery", g => Add<DeliveryController>(Obj("Drone", null, g)));
+		Prefab("PistolWithLaser");
+		Wall();
+		Add<AudioSource>(Obj("RiotSound"));
+		sprayer = Obj("Sprayer", "Grabbable");
+		Add<Rigidbody>(sprayer, r => r.useGravity = false);
+		Add<BoxCollider>(sprayer);
+		Add<DefaultGrabbable>(sprayer);
+		Add<BoxCollider>(Obj("Nozzle", null, sprayer));
+	}
+
+	static TreeController[] Trees() => GameObject.FindGameObjectsWithTag("SpawnPoint").Select(t => t.GetComponent<TreeController>()).ToArray();
+
+	static RobotController[] Robots() => GameObject.FindGameObjectsWithTag("floorCollision").Select(r => r.GetComponent<RobotController>()).ToArray();
+
+	// The held sprayer touches every tree.
+	void Spray()
+	{
+		foreach (TreeController tree in Trees()) EngineHost.Contact(sprayer, tree.gameObject);
+	}
+
+	[Fact]
+	public void TimetableDiseasesATreeThatTheHeldSprayerCuresAndALooseOneDoesNot()
+	{
+		Load("Level3_Robbery", Robbery);
+		StartLevel();
+		Assert.DoesNotContain(Trees(), t => t.getIsDiseased() || t.diseaseEffect.activeSelf);
+		EngineHost.Run(5.5f, 0.1f);
+		TreeController tree = Trees().Single(t => t.getIsDiseased());
+		Assert.True(tree.diseaseEffect.activeSelf);
+		EngineHost.Contact(sprayer, tree.gameObject);
+		Assert.True(tree.getIsDiseased());
+		Click(sprayer);
+		EngineHost.Contact(sprayer, tree.gameObject);
+		Assert.False(tree.getIsDiseased());
+		Assert.False(tree.diseaseEffect.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheTreeLeavingOneHealthyCountsAndTheSixthDiseasedLosesTheLevel()
+	{
+		Load("Level3_Robbery", Robbery);
+		StartLevel();
+		EngineHost.Run(86f, 0.1f);
+		Assert.Equal(4, Trees().Count(t => t.getIsDiseased()));
+		Assert.Equal(0f, gm.scoreFactor2);
+		EngineHost.Run(2f, 0.1f);
+		Assert.Equal(5, Trees().Count(t => t.getIsDiseased()));
+		Assert.Equal(1f, gm.scoreFactor2);
+		Assert.False(gm.isGameEnded);
+		EngineHost.Run(15f, 0.1f);
+		Assert.True(gm.isGameEnded);
+		Assert.Equal(1, gm.endId);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void RobotsWalkToTheDeskAndCountABulletKillsOneAndTheClosingWallKillsTheRest()
+	{
+		Load("Level3_Robbery", Robbery);
+		StartLevel();
+		Click(sprayer);
+		EngineHost.Run(75f, 0.1f);
+		RobotController first = Robots().Single();
+		Vector3 start = first.transform.position;
+		EngineHost.Run(7f, 0.1f);
+		Assert.InRange(Vector3.Distance(start, first.transform.position), 3f, 4f);
+		RobotController second = Robots().Single(r => r != first);
+		EngineHost.Contact(Obj("Bullet", "Bullet"), second.gameObject);
+		Assert.True(second.getIsDead());
+		Assert.True(second.GetComponent<Rigidbody>().useGravity);
+		Spray();
+		EngineHost.Run(11f, 0.1f);
+		Assert.True(first == null);
+		Assert.Equal(1f, gm.scoreFactor1);
+		for (int i = 0; i < 4; i++)
+		{
+			EngineHost.Run(24f, 0.1f);
+			Spray();
+		}
+		EngineHost.Run(1.5f, 0.1f);
+		Assert.True(Robots().Length > 2);
+		Assert.All(Robots(), r => Assert.True(r.getIsDead()));
+		float[] xs = Robots().Select(r => r.transform.position.x).ToArray();
+		EngineHost.Run(6f, 0.1f);
+		Assert.Equal(xs, Robots().Select(r => r.transform.position.x));
+		Assert.False(gm.isGameEnded);
+		Assert.Empty(EngineHost.Errors);
+	}
+}
