@@ -70,7 +70,7 @@ public class GrabbingTests : OfficeTest
 		Assert.Equal(9999f, hammer.GetComponent<Rigidbody>().mass);
 
 		RightClick(rattle);
-		Assert.True(rattle.GetComponent<Rigidbody>().mass == 0.1f && !rattle.GetComponents<Collider>()[1].enabled);
+		Assert.True(rattle.GetComponent<Rigidbody>().mass == 0.1f && rattle.GetComponents<Collider>()[0].enabled && !rattle.GetComponents<Collider>()[1].enabled);
 		RightClick();
 		Assert.True(rattle.GetComponent<Rigidbody>().mass == 9999f && rattle.GetComponents<Collider>()[1].enabled);
 

@@ -15,6 +15,7 @@ public abstract class HostTest : IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.PrefsPath = prefs;
+		UnityEngine.Random.InitState(0); // the same draws in every run
 	}
 
 	public virtual void Dispose()

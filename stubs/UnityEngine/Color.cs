@@ -1,23 +1,23 @@
 // Stand-in for the Unity engine: Color, written from the game's calls; real maths with Unity's conventions.
 namespace UnityEngine
 {
-    public struct Color
-    {
-        public float r, g, b, a;
+	public struct Color
+	{
+		public float r, g, b, a;
 
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
-        public static Color red => new Color(1f, 0f, 0f);
-        public static Color green => new Color(0f, 1f, 0f);
-        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
-        public static Color magenta => new Color(1f, 0f, 1f);
-        public static Color white => new Color(1f, 1f, 1f);
+		public static Color red => new Color(1f, 0f, 0f);
+		public static Color green => new Color(0f, 1f, 0f);
+		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
+		public static Color magenta => new Color(1f, 0f, 1f);
+		public static Color white => new Color(1f, 1f, 1f);
 
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
-    }
+		public static Color Lerp(Color x, Color y, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+		}
+	}
 }

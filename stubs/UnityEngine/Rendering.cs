@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material[] materials { get; set; } = { new Material() };
-		public Material material { get => materials[0]; set => materials[0] = value; }
+		public Material material { get => materials[0]; set => materials = new[] { value }; }
 	}
 
 	public class MeshRenderer : Renderer { }
