@@ -2,12 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class GrabbingTests : OfficeTest
+public class GrabbingTests : LevelTest
 {
-	static GameObject Find(string name) => GameObject.Find(name);
 
 	// The tentacle at (0, 0, 3) and one of each grabbable, turned away, with what their options look up.
-	static void Office()
+	void Office()
 	{
 		Level("Office", () =>
 		{

@@ -40,6 +40,9 @@ public abstract class HostTest : IDisposable
 		return c;
 	}
 
+	// A blank clip of that length.
+	protected static AudioClip Clip(float seconds = 1f) => AudioClip.Create("x", (int)(44100 * seconds), 1, 44100, false);
+
 	// Registers the scene under its name with its builder, loads it and steps once so that it exists.
 	protected static void Load(string scene, Action build)
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ItemTests : OfficeTest
+public class ItemTests : LevelTest
 {
 	[Fact]
 	public void TrashedItemIsDestroyedAndADeliveryBringsANewOne()
@@ -61,6 +61,6 @@ public class ItemTests : OfficeTest
 		EngineHost.Contact(item, desk);
 		EngineHost.Contact(item, floor);
 		EngineHost.Contact(item, floor);
-		Assert.Equal(1f, GameManager.instance.scoreFactor3);
+		Assert.Equal(1f, gm.scoreFactor3);
 	}
 }

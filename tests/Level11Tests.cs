@@ -62,7 +62,7 @@ public class Level11Tests : LevelTest
 		StartLevel();
 		EngineHost.Run(6f, 0.1f);
 		Assert.Equal("60", Happiness);
-		Click(fiddle);
+		RightClick(fiddle, 0.3f, 0.05f);
 		foreach (int s in groups[0]) EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
 		Assert.Equal("80", Happiness);
 		Assert.True(GameObject.Find("RightPanelMask").GetComponent<AudioSource>().isPlaying);
@@ -80,16 +80,16 @@ public class Level11Tests : LevelTest
 	{
 		Load("Level11_Soundwave", Soundwave);
 		StartLevel();
-		Click(fiddle);
+		RightClick(fiddle, 0.3f, 0.05f);
 		PlayTwoPatterns();
-		Click();
+		RightClick(null, 0.3f, 0.05f);
 		EngineHost.Run(7f, 0.1f);
 		Assert.Equal("88", Happiness); // 6 each 1.5 s from the ring at 5 s
 		handler.transform.position = new Vector3(0f, 1f, 0f);
-		Click(phone);
+		RightClick(phone, 0.3f, 0.05f);
 		EngineHost.Run(3f, 0.1f);
 		Assert.Equal("88", Happiness);
-		Click();
+		RightClick(null, 0.3f, 0.05f);
 		Assert.Equal(noise.emptyTex, noise.GetComponentInChildren<RawImage>().texture);
 		EngineHost.Run(1f, 0.1f);
 		Assert.True(phone.transform.position == cradle.transform.position);
@@ -113,7 +113,7 @@ public class Level11Tests : LevelTest
 		EngineHost.Reset();
 		Load("Level11_Soundwave", Soundwave);
 		StartLevel();
-		Click(fiddle);
+		RightClick(fiddle, 0.3f, 0.05f);
 		PlayTwoPatterns();
 		EngineHost.Run(33f, 0.1f);
 		Assert.True(gm.isGameEnded);

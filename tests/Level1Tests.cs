@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Level1Tests : OfficeTest
+public class Level1Tests : LevelTest
 {
 	// The intern's office: the hologram, four bug spawn points at the given distances from it, the bug prefab and the bug ending.
-	static void Intern(params float[] spawnDistances)
+	void Intern(params float[] spawnDistances)
 	{
 		Level("Level1_Intern", () =>
 		{
@@ -33,7 +33,7 @@ public class Level1Tests : OfficeTest
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Bug"));
 		EngineHost.Run(21f, 0.1f);
 		Assert.Equal(bugs, GameObject.FindGameObjectsWithTag("Bug").Length);
-		Assert.False(GameManager.instance.isGameEnded);
+		Assert.False(gm.isGameEnded);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -46,13 +46,13 @@ public class Level1Tests : OfficeTest
 		EngineHost.Run(17.2f, 0.1f);
 		GameObject bug = GameObject.FindGameObjectWithTag("Bug");
 		EngineHost.Contact(bug, tentacle, new Vector3(0f, 0f, 1f));
-		Assert.Equal(0f, GameManager.instance.scoreFactor2);
+		Assert.Equal(0f, gm.scoreFactor2);
 		EngineHost.Contact(bug, tentacle, new Vector3(0f, 0f, 3f));
-		Assert.Equal(3f, GameManager.instance.scoreFactor2);
+		Assert.Equal(3f, gm.scoreFactor2);
 		EngineHost.Run(3.5f, 0.1f);
-		Assert.True(bug && Vector3.Distance(bug.transform.position, Vector3.zero) < 1f && !GameManager.instance.isGameEnded);
+		Assert.True(bug && Vector3.Distance(bug.transform.position, Vector3.zero) < 1f && !gm.isGameEnded);
 		EngineHost.Run(1f, 0.1f);
-		Assert.True(!bug && GameManager.instance.isGameEnded && GameManager.instance.endId == 1);
+		Assert.True(!bug && gm.isGameEnded && gm.endId == 1);
 		Assert.True(GameObject.Find("EndGameBug").transform.GetChild(0).gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -96,9 +96,9 @@ public class Level1Tests : OfficeTest
 		city.heath = 0.5f;
 		EngineHost.Run(1f, 0.1f);
 		Assert.Same(panelController.sad, dial.texture);
-		Assert.True(Playing(2) && !GameManager.instance.isGameEnded);
+		Assert.True(Said(2) && !gm.isGameEnded);
 		EngineHost.Run(5f, 0.1f);
-		Assert.True(city.heath == 0f && bar.value == 0f && GameManager.instance.isGameEnded && GameManager.instance.endId == 2);
+		Assert.True(city.heath == 0f && bar.value == 0f && gm.isGameEnded && gm.endId == 2);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -2,14 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Level2Tests : OfficeTest
+public class Level2Tests : LevelTest
 {
-	static GameObject Find(string name) => GameObject.Find(name);
 	static int Eggs => GameObject.FindGameObjectsWithTag("Egg").Length;
 
 	// The lab: egg spawn points along z from firstZ (scaled down as the eggs' sockets are), the egg prefab, the egg and energy panels,
 	// the tentacle, the shaker and the pistol whose laser from (3, 0, 0) points down -x at (0, 0, 0).
-	static void Lab(int spawnPoints, float firstZ = 2f)
+	void Lab(int spawnPoints, float firstZ = 2f)
 	{
 		Level("Level2_ShakerLaser", () =>
 		{
@@ -50,8 +49,8 @@ public class Level2Tests : OfficeTest
 		Assert.All(GameObject.FindGameObjectsWithTag("SpawnPoint"), p => Assert.Equal(1, p.transform.childCount));
 		EngineHost.Run(17f, 0.1f);
 		Assert.Equal(2, Eggs);
-		Assert.Equal(GameManager.instance.scoreFactor1.ToString("F0") + "%", Find("Infestation").GetComponent<Text>().text);
-		Assert.True(GameManager.instance.scoreFactor1 > 1f);
+		Assert.Equal(gm.scoreFactor1.ToString("F0") + "%", Find("Infestation").GetComponent<Text>().text);
+		Assert.True(gm.scoreFactor1 > 1f);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -96,7 +95,7 @@ public class Level2Tests : OfficeTest
 
 		while (bar.value > 0f && Time.time < 3000f) EngineHost.Step(0.5f);
 		Assert.False(Find("LaserBeam"));
-		Assert.True(Playing(3));
+		Assert.True(Said(3));
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -105,11 +104,11 @@ public class Level2Tests : OfficeTest
 	{
 		Lab(6);
 		StartLevel();
-		while (!GameManager.instance.isGameEnded && Time.time < 2500f) EngineHost.Step(0.5f);
+		while (!gm.isGameEnded && Time.time < 2500f) EngineHost.Step(0.5f);
 		Assert.InRange(Time.time, 1900f, 2100f);
 		Assert.Equal(6, Eggs);
 		Assert.Equal("100%", Find("Infestation").GetComponent<Text>().text);
-		Assert.True(GameManager.instance.endId == 1 && Playing(7));
+		Assert.True(gm.endId == 1 && Said(7));
 		Assert.Empty(EngineHost.Errors);
 	}
 }

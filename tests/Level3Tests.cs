@@ -59,7 +59,7 @@ public class Level3Tests : LevelTest
 		Assert.True(tree.diseaseEffect.activeSelf);
 		EngineHost.Contact(sprayer, tree.gameObject);
 		Assert.True(tree.getIsDiseased());
-		Click(sprayer);
+		RightClick(sprayer, 0.3f, 0.05f);
 		EngineHost.Contact(sprayer, tree.gameObject);
 		Assert.False(tree.getIsDiseased());
 		Assert.False(tree.diseaseEffect.activeSelf);
@@ -89,7 +89,7 @@ public class Level3Tests : LevelTest
 	{
 		Load("Level3_Robbery", Robbery);
 		StartLevel();
-		Click(sprayer);
+		RightClick(sprayer, 0.3f, 0.05f);
 		EngineHost.Run(75f, 0.1f);
 		RobotController first = Robots().Single();
 		Vector3 start = first.transform.position;

@@ -2,13 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Level5Tests : OfficeTest
+public class Level5Tests : LevelTest
 {
-	static GameObject Find(string name) => GameObject.Find(name);
 
 	// The drone room: the wall that opens, three delivery spots with the ground's enter and exit points, the delivery prefab
 	// carrying a crystal, the cubic planet and its counter, the joystick, the drone with its chain, the release button, the tentacle.
-	static void DroneRoom()
+	void DroneRoom()
 	{
 		Level("Level5_Drone", () =>
 		{
@@ -100,7 +99,7 @@ public class Level5Tests : OfficeTest
 		Assert.True(crystal.transform.parent == null && crystal.transform.position.y < y - 0.5f && Find("ReleaseButton").transform.position.y == 0f);
 		EngineHost.Contact(Find("Planet8_v2"), crystal);
 		EngineHost.Step();
-		Assert.True(!crystal && Find("Count").GetComponent<Text>().text == "1" && GameManager.instance.scoreFactor2 == 1f);
+		Assert.True(!crystal && Find("Count").GetComponent<Text>().text == "1" && gm.scoreFactor2 == 1f);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -113,10 +112,10 @@ public class Level5Tests : OfficeTest
 		StartLevel();
 		for (int i = 0; i < crystals; i++) EngineHost.Contact(Find("Planet8_v2"), Add<BoxCollider>(Obj("Crystal", "Grabbable")).gameObject);
 		EngineHost.Run(314.5f, 0.5f);
-		Assert.False(GameManager.instance.isGameEnded);
+		Assert.False(gm.isGameEnded);
 		EngineHost.Run(1f, 0.5f);
-		Assert.Equal(lost, GameManager.instance.isGameEnded);
-		Assert.Equal(lost, Playing(7));
+		Assert.Equal(lost, gm.isGameEnded);
+		Assert.Equal(lost, Said(7));
 		Assert.Empty(EngineHost.Errors);
 	}
 }

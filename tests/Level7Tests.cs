@@ -99,26 +99,26 @@ public class Level7Tests : LevelTest
 		for (int i = 1; i <= 5; i++)
 		{
 			GameObject part = GameObject.Find("PlanetPart" + i);
-			Click(part);
+			RightClick(part, 0.3f, 0.05f);
 			handler.transform.position = new Vector3(3f * i, 0f, 0f);
-			Click();
+			RightClick(null, 0.3f, 0.05f);
 			Assert.True(part.GetComponent<PlannetPartController>().getIsInPosition());
 			Assert.False(Lit(i));
 			if (i > 1)
 			{
 				Assert.Equal(tools.hammer3, screen.texture);
-				Click(hammer);
+				RightClick(hammer, 0.3f, 0.05f);
 				for (int hit = 0; hit < 3; hit++)
 				{
 					EngineHost.Contact(hammer, part, new Vector3(2f, 0f, 0f));
 					EngineHost.Run(0.2f, 0.1f);
 				}
-				Click();
+				RightClick(null, 0.3f, 0.05f);
 			}
 			if (i == 2) EngineHost.Run(20f, 0.1f); // the level actions run past the prelude's times before the last part
 			if (i == 5) break;
 			Assert.Equal(tools.glue, screen.texture);
-			Click(glue);
+			RightClick(glue, 0.3f, 0.05f);
 			EngineHost.SetMouseButton(0, true);
 			for (int n = 0; n < 25; n++)
 			{
@@ -126,7 +126,7 @@ public class Level7Tests : LevelTest
 				foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Glue")) EngineHost.Contact(ball, part);
 			}
 			EngineHost.SetMouseButton(0, false);
-			Click();
+			RightClick(null, 0.3f, 0.05f);
 			Assert.True(Lit(i + 1));
 		}
 		Assert.Equal(tools.complete, screen.texture);

@@ -104,7 +104,7 @@ public class Level8Tests : LevelTest
 		EngineHost.Run(56f, 0.1f);
 		Assert.InRange(Vector3.Distance(stalker.transform.position, start), 0.5f, 0.7f);
 
-		Click(rattle);
+		RightClick(rattle, 0.3f, 0.05f);
 		for (int i = 0; i < 25; i++)
 		{
 			handler.transform.position = new Vector3((1 - i % 2) * 0.2f, 0f, 0f);

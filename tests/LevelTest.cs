@@ -4,13 +4,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Shared scene parts of the level tests (levels 3, 7 to 12): the manager with its AI helper, the wall, the tentacle.
+// Shared scene parts of the level, tentacle and item tests: the manager with its AI helper, the camera, the tentacle, the wall, grabbables.
 public abstract class LevelTest : HostTest
 {
 	protected GameManager gm;
 	protected GameObject tentacle, handler;
 
-	protected static AudioClip Clip(float s = 1f) => AudioClip.Create("x", (int)(44100 * s), 1, 44100, false);
+	protected static GameObject Find(string name) => GameObject.Find(name);
 
 	protected static T Sound<T>(GameObject go, Action<T> init = null) where T : Component, new()
 	{
@@ -26,8 +26,8 @@ public abstract class LevelTest : HostTest
 		return go;
 	}
 
-	// The GameManager and the "AIHelper"-tagged helper the timetable speaks through; then the tentacle end.
-	protected void Manager()
+	// The GameManager and the "AIHelper"-tagged helper the timetable speaks through; then, unless the test builds its own, a bare tentacle end.
+	protected void Manager(bool tentacleEnd = true)
 	{
 		Sound<AIHelper>(Obj("AIHelper", "AIHelper"), a =>
 		{
@@ -36,12 +36,26 @@ public abstract class LevelTest : HostTest
 			a.subtitleText = Add<Text>(Obj("Subtitles"));
 		});
 		gm = Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = Obj("ScoreScreen"));
+		if (!tentacleEnd) return;
 		handler = Obj("Handler");
 		tentacle = Obj("TentacleEnd", "Tentacle");
 		Add<BoxCollider>(tentacle);
 		Add<TentacleEndController>(tentacle, t => t.handler = handler);
 	}
 
+	// Loads the level with the camera and the manager, then what build adds; one step wakes them.
+	protected void Level(string scene, Action build)
+	{
+		Load(scene, () =>
+		{
+			Add<Camera>(Obj("Main Camera", "MainCamera"));
+			Manager(false);
+			build();
+		});
+		EngineHost.Step();
+	}
+
+	// The start button's call, then the 3 s until the timetable runs.
 	protected void StartLevel()
 	{
 		gm.startLevel();
@@ -51,7 +65,7 @@ public abstract class LevelTest : HostTest
 
 	protected static bool Said(int line)
 	{
-		GameObject ai = GameObject.Find("AIHelper");
+		GameObject ai = Find("AIHelper");
 		return ai.GetComponent<AudioSource>().clip == ai.GetComponent<AIHelper>().voiceLines[line];
 	}
 
@@ -65,16 +79,39 @@ public abstract class LevelTest : HostTest
 		});
 	}
 
+	// The mouse follower, the tentacle end that follows it and grabs, and the handler that follows the end; the mouse in the middle.
+	protected GameObject Tentacle(Vector3 at)
+	{
+		GameObject follower = Obj("MouseFollower", null, null, at);
+		tentacle = Obj("TentacleEnd", "Tentacle", null, at);
+		handler = Obj("Handler", null, null, at);
+		Add<TentacleController>(follower);
+		Add<BoxCollider>(tentacle);
+		Add<TentacleJoint>(tentacle, j => j.target = follower);
+		Add<TentacleEndController>(tentacle, c => c.handler = handler);
+		Add<HandlerController>(handler, h => h.TentacleEnd = tentacle);
+		EngineHost.mousePosition = new Vector3(960, 540, 0);
+		return tentacle;
+	}
+
+	protected static GameObject Grabbable<T>(string name, Vector3 at = default) where T : GrabbaleController, new()
+	{
+		GameObject go = Obj(name, "Grabbable", null, at);
+		Add<Rigidbody>(go, r => r.useGravity = false);
+		Add<BoxCollider>(go);
+		return Sound<T>(go).gameObject;
+	}
+
 	// The tentacle presses an object (a button) at speed.
 	protected void Press(GameObject button) => EngineHost.Contact(tentacle, button, new Vector3(0f, -3f, 0f));
 
-	// The tentacle end touches the item with the right button down (a grab, or a drop of what it holds).
-	protected void Click(GameObject touched = null)
+	// A right click while the tentacle end touches the item: picks it up, or drops the one held; then the given time runs.
+	protected void RightClick(GameObject touched = null, float seconds = 0.5f, float dt = 0.02f)
 	{
 		EngineHost.SetMouseButton(1, true);
 		if (touched != null) EngineHost.ContactStay(tentacle, touched);
 		EngineHost.Step();
 		EngineHost.SetMouseButton(1, false);
-		EngineHost.Run(0.3f, 0.05f);
+		EngineHost.Run(seconds, dt);
 	}
 }

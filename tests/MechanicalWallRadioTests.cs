@@ -3,8 +3,6 @@ using Xunit;
 
 public class MechanicalWallRadioTests : HostTest
 {
-	static AudioClip Clip(float s) => AudioClip.Create("x", (int)(44100 * s), 1, 44100, false);
-
 	[Fact]
 	public void WallOpensItsFivePartsAwayAndClosesThemBack()
 	{

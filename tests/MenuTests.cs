@@ -10,8 +10,6 @@ public class MenuTests : HostTest
 {
 	static readonly string[] items = { "PistolWithLaser", "Hammer", "LaserBeamPistol", "Sprayer" };
 
-	internal static AudioClip Clip(float seconds = 1f) => AudioClip.Create("x", (int)(44100 * seconds), 1, 44100, false);
-
 	internal static RadioController Radio(string name = "Radio")
 	{
 		GameObject r = Obj(name);

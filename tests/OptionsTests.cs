@@ -23,7 +23,7 @@ public class OptionsTests : HostTest
 		AudioSource click = Add<AudioSource>(panel);
 		OptionsController o = Add<OptionsController>(panel, x =>
 		{
-			x.changeSound = MenuTests.Clip();
+			x.changeSound = Clip();
 			x.radioSlider = Add<Slider>(w);
 			x.aiSlider = Add<Slider>(w);
 			x.sfxSlider = Add<Slider>(w);

@@ -16,7 +16,7 @@ public class PauseLoadingTests : HostTest
 		{
 			GameObject ai = Obj("AIHelper", "AIHelper"), canvasObj = Obj("PauseCanvas"), confirmation = Obj("ConfirmationCanvas");
 			Add<AudioSource>(ai);
-			Add<AIHelper>(ai, h => { h.voiceLines = new[] { MenuTests.Clip() }; h.subtitles = new[] { "Hello" }; h.subtitleText = Add<Text>(Obj("Subtitle")); });
+			Add<AIHelper>(ai, h => { h.voiceLines = new[] { Clip() }; h.subtitles = new[] { "Hello" }; h.subtitleText = Add<Text>(Obj("Subtitle")); });
 			Add<GameManager>(Obj("GameManager"));
 			MenuTests.Radio("RadioModel");
 			Obj("Backdrop", parent: canvasObj);

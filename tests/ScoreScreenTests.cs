@@ -5,8 +5,6 @@ using Xunit;
 
 public class ScoreScreenTests : HostTest
 {
-	static AudioClip Clip() => AudioClip.Create("x", 44100, 1, 44100, false);
-
 	static void Press()
 	{
 		EngineHost.SetKey(KeyCode.Space, true);

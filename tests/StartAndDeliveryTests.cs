@@ -7,8 +7,6 @@ public class StartAndDeliveryTests : HostTest
 	static readonly Vector3 drop = new Vector3(-9.13f, 3.88f, -5.47f);
 	AIHelper ai;
 
-	static AudioClip Clip(float s) => AudioClip.Create("x", (int)(44100 * s), 1, 44100, false);
-
 	static GameObject Delivery() => GameObject.FindGameObjectWithTag("DeliveryOrigin");
 
 	static void DeliveryPrefab()

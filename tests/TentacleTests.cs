@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class TentacleTests : OfficeTest
+public class TentacleTests : LevelTest
 {
 	class Hits : MonoBehaviour
 	{
