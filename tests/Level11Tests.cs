@@ -120,4 +120,30 @@ public class Level11Tests : LevelTest
 		Assert.Equal(2, gm.endId);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	// Nothing in the scripts calls the phantom: the scene's event does, so the test plays that part.
+	[Fact]
+	public void PhantomFiddlestickFollowsTheFiddlestickWithItsColliderOnlyWhileActivated()
+	{
+		Load("Level11_Soundwave", Soundwave);
+		GameObject phantom = Obj("PhantomFiddlestick", null, null, new Vector3(5f, 0f, 0f));
+		phantom.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
+		Add<BoxCollider>(phantom, c => c.enabled = false);
+		PhantomFiddlestick p = Add<PhantomFiddlestick>(phantom);
+		EngineHost.Step();
+		p.activate();
+		fiddle.transform.position = new Vector3(1f, 2f, 3f);
+		phantom.transform.rotation = Quaternion.identity;
+		EngineHost.Step();
+		Vector3 followed = phantom.transform.position;
+		Assert.True(followed == fiddle.transform.position + new Vector3(0.5f, 0f, 0f));
+		Assert.True(phantom.transform.rotation == Quaternion.Euler(0f, 0f, 30f));
+		Assert.True(phantom.GetComponent<Collider>().enabled);
+		p.deactivate();
+		fiddle.transform.position = Vector3.zero;
+		EngineHost.Step();
+		Assert.True(phantom.transform.position == followed);
+		Assert.False(phantom.GetComponent<Collider>().enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
