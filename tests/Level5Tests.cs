@@ -62,7 +62,7 @@ public class Level5Tests : LevelTest
 		EngineHost.Contact(tentacle, stick);
 		stick.GetComponent<Rigidbody>().angularVelocity = new Vector3(3f, 0f, 0f);
 		EngineHost.Run(1f);
-		Assert.InRange(stick.transform.eulerAngles.x, 19f, 24f);
+		Assert.InRange(stick.transform.rotation.eulerAngles.x, 19f, 24f);
 		Assert.True(drone.transform.rotation == stick.transform.rotation && drone.transform.position.z > 1f);
 		Assert.True(Find("ChainBegin").transform.position - drone.transform.position == new Vector3(0f, -0.5f, 0f));
 		Assert.True(Find("Wings").transform.localRotation != wings);

@@ -49,7 +49,7 @@ public class OptionsTests : HostTest
 		Assert.Equal(1, PlayerPrefs.GetInt("AISubtitles"));
 		Assert.Equal(0.3f * 0.5f, radio.volume, 4);
 		Assert.Equal(0.2f * 0.8f, printer.volume, 4);
-		Assert.Equal(360f - 75f, arrow.transform.eulerAngles.z, 2);
+		Assert.Equal(360f - 75f, arrow.transform.rotation.eulerAngles.z, 2);
 		EngineHost.Run(0.6f);
 		o.setAISubtitles(false);
 		Assert.True(click.isPlaying);

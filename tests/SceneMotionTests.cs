@@ -40,7 +40,7 @@ public class SceneMotionTests : LevelTest
 		});
 		EngineHost.Run(0.5f, 0.05f);
 
-		Assert.Equal(360f - 0.085f * 10, GameObject.Find("ClockArrow").transform.eulerAngles.z, 2);
+		Assert.Equal(360f - 0.085f * 10, GameObject.Find("ClockArrow").transform.rotation.eulerAngles.z, 2);
 		Assert.True(GameObject.Find("MenuPlanet").GetComponent<Rigidbody>().angularVelocity != Vector3.zero);
 		Vector3 slide = GameObject.Find("Slide").transform.position;
 		Assert.True(slide != new Vector3(1f, 2f, 3f) && Vector3.Distance(slide, new Vector3(1f, 2f, 3f)) < 0.0021f);

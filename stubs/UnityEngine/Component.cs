@@ -36,8 +36,6 @@ namespace UnityEngine
 					EngineHost.Call(mb, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
-
-		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 	}
 
 	public class YieldInstruction { }

@@ -34,8 +34,6 @@ namespace UnityEngine
 			if (was && !activeInHierarchy) EngineHost.Deactivate(this);
 		}
 
-		public bool CompareTag(string value) => tag == value;
-
 		public T AddComponent<T>() where T : Component, new()
 		{
 			var c = new T();

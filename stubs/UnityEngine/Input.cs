@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, B, N, Space, Escape, Return }
+	public enum KeyCode { None, B, N, Space, Escape }
 
 	public static class Input
 	{

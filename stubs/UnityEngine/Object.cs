@@ -25,19 +25,16 @@ namespace UnityEngine
 			if (obj) EngineHost.ScheduleDestroy(obj, Time.time + t);
 		}
 
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, null, parent);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(source, map);
 			foreach (var pair in map) Repoint(pair.Value, map);
 			copy.transform.parentInternal = null;
-			if (parent != null) copy.transform.SetParent(parent, false);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			copy.name = source.name + "(Clone)";

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentInternal;
@@ -42,8 +40,6 @@ namespace UnityEngine
 			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 		public Vector3 forward => rotation * new Vector3(0, 0, 1);
 		public Vector3 right => rotation * new Vector3(1, 0, 0);
@@ -64,16 +60,11 @@ namespace UnityEngine
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-			position += relativeTo == Space.Self ? rotation * translation : translation;
+		public void Translate(Vector3 translation) => position += rotation * translation;
 
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
-		}
+		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 

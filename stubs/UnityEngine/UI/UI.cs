@@ -35,9 +35,7 @@ namespace UnityEngine.UI
 	{
 		float current;
 
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1f;
-		public float value { get => current; set => current = Mathf.Clamp(value, minValue, maxValue); }
+		public float value { get => current; set => current = Mathf.Clamp01(value); }
 	}
 
 	public class Toggle : MonoBehaviour
