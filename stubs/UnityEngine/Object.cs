@@ -35,8 +35,8 @@ namespace UnityEngine
 			GameObject copy = CopyTree(source, map);
 			foreach (var pair in map) Repoint(pair.Value, map);
 			copy.transform.parentInternal = null;
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+			copy.transform.position = position ?? source.transform.position;
+			copy.transform.rotation = rotation ?? source.transform.rotation;
 			copy.name = source.name + "(Clone)";
 			EngineHost.AddTree(copy);
 			EngineHost.Wake(copy);
