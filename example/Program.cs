@@ -5,13 +5,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// Prefabs: the delivery (its child 0 flies the item to the desk), the item it brings, the bug.
+// Prefabs: the delivery (its child 0 flies the item to the desk), the item it brings, the pistol's bullet, the bug.
 var delivery = new GameObject("Delivery");
 var origin = Obj("DeliveryOrigin", "DeliveryOrigin");
 origin.transform.SetParent(delivery.transform, false);
 origin.AddComponent<DeliveryController>().dropPoint = new Vector3(-1.2f, 0.9f, -6.47f);
 EngineHost.RegisterResource("Prefabs/Delivery", delivery);
 EngineHost.RegisterResource("Prefabs/PistolWithLaser", Obj("PistolWithLaser", "Grabbable"));
+EngineHost.RegisterResource("Prefabs/PistolBullet", Obj("PistolBullet", "Bullet"));
 var bug = new GameObject("Bug");
 bug.AddComponent<AudioSource>();
 bug.AddComponent<BugController>().hitSound = Clip(0.5f);

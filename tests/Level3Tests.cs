@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Level 3 (robbery): the timetable diseases trees that the held sprayer cures, the sixth diseased tree loses the level;
-// robots walk to the desk and count, bullets kill them, and the wall closing at 189 s kills the rest.
+// robots walk to the desk and count, bullets that the held pistol fires kill them, and the wall closing at 189 s kills the rest.
 public class Level3Tests : LevelTest
 {
 	GameObject sprayer;
@@ -28,7 +28,15 @@ public class Level3Tests : LevelTest
 		Obj("Light", null, Sound<Alarm>(Obj("Alarm")).gameObject);
 		Sound<RadioController>(Obj("RadioModel"), r => r.staticSound = Clip());
 		Prefab("Delivery", g => Add<DeliveryController>(Obj("Drone", null, g)));
-		Prefab("PistolWithLaser");
+		Prefab("PistolWithLaser", g =>
+		{
+			Add<Rigidbody>(g, r => r.useGravity = false);
+			Add<BoxCollider>(g);
+			Add<LaserPistolController>(g);
+			Obj("Laser", null, g).transform.localRotation = Quaternion.Euler(0f, 0f, -20f); // level once the pistol turns to its hold
+		}, "Grabbable");
+		Prefab("PistolBullet", g => { Add<BoxCollider>(g); Add<Rigidbody>(g, r => r.useGravity = false); Add<PistolBulletController>(g); }, "Bullet");
+		Prefab("BulletImpactEffect", g => { Add<ParticleSystem>(g); Add<ParticlePistolShot>(g); });
 		Wall();
 		Add<AudioSource>(Obj("RiotSound"));
 		sprayer = Obj("Sprayer", "Grabbable");
@@ -115,6 +123,39 @@ public class Level3Tests : LevelTest
 		EngineHost.Run(6f, 0.1f);
 		Assert.Equal(xs, Robots().Select(r => r.transform.position.x));
 		Assert.False(gm.isGameEnded);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	static void LeftClick()
+	{
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Step();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.Step();
+	}
+
+	[Fact]
+	public void TheHeldPistolFiresABulletThatKillsAWalkingRobotAndALyingOneFiresNothing()
+	{
+		Load("Level3_Robbery", Robbery);
+		StartLevel();
+		EngineHost.Run(57.5f, 0.1f);
+		GameObject pistol = Find("PistolWithLaser(Clone)");
+		LeftClick();
+		Assert.Null(Find("PistolBullet(Clone)"));
+		RightClick(pistol);
+		EngineHost.Run(18f, 0.1f);
+		RobotController robot = Robots().Single();
+		LeftClick();
+		GameObject bullet = Find("PistolBullet(Clone)");
+		for (int i = 0; i < 100 && Vector3.Distance(bullet.transform.position, robot.transform.position) > 0.3f; i++) EngineHost.Step(0.01f);
+		Assert.InRange(Vector3.Distance(bullet.transform.position, robot.transform.position), 0f, 0.3f);
+		EngineHost.Contact(bullet, robot.gameObject);
+		Assert.True(robot.getIsDead());
+		float y = robot.transform.position.y;
+		EngineHost.Run(0.5f);
+		Assert.True(robot.transform.position.y < y - 0.5f);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Bullet"));
 		Assert.Empty(EngineHost.Errors);
 	}
 }

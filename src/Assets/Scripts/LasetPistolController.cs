@@ -6,12 +6,14 @@ public class LaserPistolController : GrabbaleController
     public bool isPickedUp;
 
     private GameObject laserBeam;
+    private Object pistolBullet;
 
     // Start is called before the first frame update
     void Start()
     {
         laserBeam = transform.GetChild(0).gameObject;
         targetRotationV = new Vector3(0, 0, 20);
+        pistolBullet = Resources.Load("Prefabs/PistolBullet");
     }
 
     // Update is called once per frame
@@ -26,6 +28,12 @@ public class LaserPistolController : GrabbaleController
                 transform.rotation = targetRotation;
                 isRotating = false;
             }
+        }
+
+        if (isBeingUsed && Input.GetMouseButtonDown(0))
+        {
+            GameObject bullet = Instantiate(pistolBullet, laserBeam.transform.position, laserBeam.transform.rotation) as GameObject;
+            bullet.GetComponent<Rigidbody>().velocity = -laserBeam.transform.right * 30f;
         }
     }
 
