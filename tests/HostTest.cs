@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,6 +43,20 @@ public abstract class HostTest : IDisposable
 
 	// A blank clip of that length.
 	protected static AudioClip Clip(float seconds = 1f) => AudioClip.Create("x", (int)(44100 * seconds), 1, 44100, false);
+
+	// The score screen that a win shows: its texts, the stamp and the press-any-key line; hidden.
+	protected static GameObject ScoreScreen()
+	{
+		var screen = Obj("ScoreScreen");
+		Add<Animator>(screen);
+		Add<AudioSource>(screen);
+		for (int i = 0; i < 11; i++)
+			if (i == 8) Add<RawImage>(Obj("Stamp", parent: screen));
+			else Add<Text>(Obj("Text" + i, parent: screen));
+		Add<ScoreScreen>(screen, s => { s.pressAnyKey = Add<Text>(Obj("PressAnyKey", parent: screen)); s.stampSound = Clip(); s.Excellent = new Texture(); });
+		screen.SetActive(false);
+		return screen;
+	}
 
 	// Registers the scene under its name with its builder, loads it and steps once so that it exists.
 	protected static void Load(string scene, Action build)

@@ -18,6 +18,8 @@ public class Level1Tests : LevelTest
 			EngineHost.RegisterResource("Prefabs/Bug", bug);
 			Obj("Bug", null, Obj("EndGameBug")).SetActive(false);
 			Add<Canvas>(Obj("RedCanvas"));
+			Prefab("Delivery", g => Add<DeliveryController>(Obj("Drone", null, g)));
+			Prefab("Bugs");
 		});
 	}
 
@@ -34,6 +36,23 @@ public class Level1Tests : LevelTest
 		EngineHost.Run(21f, 0.1f);
 		Assert.Equal(bugs, GameObject.FindGameObjectsWithTag("Bug").Length);
 		Assert.False(gm.isGameEnded);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Theory]
+	[InlineData(100f, true)]
+	[InlineData(62f, false)] // the first bug reaches the hologram at 262 s
+	public void TheLevelIsWonWhenItsTimeIsUpAndShowsItsSavedScoreUnlessLostBefore(float spawnDistance, bool won)
+	{
+		Intern(spawnDistance, spawnDistance + 1f, spawnDistance + 2f, spawnDistance + 3f);
+		StartLevel();
+		EngineHost.Run(269.5f, 0.1f);
+		Assert.False(gm.isTimeUp);
+		Assert.Equal(!won, gm.isGameEnded);
+		EngineHost.Run(1.5f, 0.1f);
+		Assert.Equal(won, gm.isTimeUp);
+		Assert.Equal(won, gm.scoreScreen.activeSelf);
+		Assert.Equal(won ? 500f : 0f, PlayerPrefs.GetFloat("Level1HighScore", 0));
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -93,7 +93,7 @@ public class Level2Tests : LevelTest
 		EngineHost.Run(0.3f, 0.1f);
 		Assert.InRange(bar.value - before, 0.09f, 0.1f);
 
-		while (bar.value > 0f && Time.time < 3000f) EngineHost.Step(0.5f);
+		while (bar.value > 0f && Time.time < 300f) EngineHost.Step(0.02f); // the panel drains by the frame: at 50 frames a second, before the level's time is up
 		Assert.False(Find("LaserBeam"));
 		Assert.True(Said(3));
 		Assert.Empty(EngineHost.Errors);
@@ -104,8 +104,8 @@ public class Level2Tests : LevelTest
 	{
 		Lab(6);
 		StartLevel();
-		while (!gm.isGameEnded && Time.time < 2500f) EngineHost.Step(0.5f);
-		Assert.InRange(Time.time, 1900f, 2100f);
+		while (!gm.isGameEnded && Time.time < 340f) EngineHost.Step(0.05f); // it rises by the frame: at 20 frames a second, before the level's time is up
+		Assert.InRange(Time.time, 240f, 265f);
 		Assert.Equal(6, Eggs);
 		Assert.Equal("100%", Find("Infestation").GetComponent<Text>().text);
 		Assert.True(gm.endId == 1 && Said(7));

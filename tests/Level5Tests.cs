@@ -106,7 +106,7 @@ public class Level5Tests : LevelTest
 	[Theory]
 	[InlineData(4, true)]
 	[InlineData(5, false)]
-	public void AtTheEndThePlanetLosesTheLevelWithFewerThanFiveCrystals(int crystals, bool lost)
+	public void AtTheEndThePlanetWinsTheLevelWithFiveCrystalsAndLosesItWithFewer(int crystals, bool lost)
 	{
 		DroneRoom();
 		StartLevel();
@@ -116,6 +116,7 @@ public class Level5Tests : LevelTest
 		EngineHost.Run(1f, 0.5f);
 		Assert.Equal(lost, gm.isGameEnded);
 		Assert.Equal(lost, Said(7));
+		Assert.Equal(!lost, gm.isTimeUp && gm.scoreScreen.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

@@ -35,7 +35,7 @@ public abstract class LevelTest : HostTest
 			a.subtitles = new string[10];
 			a.subtitleText = Add<Text>(Obj("Subtitles"));
 		});
-		gm = Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = Obj("ScoreScreen"));
+		gm = Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = ScoreScreen());
 		if (!tentacleEnd) return;
 		handler = Obj("Handler");
 		tentacle = Obj("TentacleEnd", "Tentacle");

@@ -19,15 +19,7 @@ public class ScoreScreenTests : HostTest
 		var ai = Obj("AIHelper", "AIHelper");
 		Add<AudioSource>(ai);
 		Add<AIHelper>(ai, a => { a.voiceLines = new AudioClip[8]; a.subtitles = new string[8]; a.subtitleText = Add<Text>(Obj("Subtitles")); });
-		var screen = Obj("ScoreScreen");
-		Add<Animator>(screen);
-		Add<AudioSource>(screen);
-		for (int i = 0; i < 11; i++)
-			if (i == 8) Add<RawImage>(Obj("Stamp", parent: screen));
-			else Add<Text>(Obj("Text" + i, parent: screen));
-		Add<ScoreScreen>(screen, s => { s.pressAnyKey = Add<Text>(Obj("PressAnyKey", parent: screen)); s.stampSound = Clip(); s.Excellent = new Texture(); });
-		screen.SetActive(false);
-		Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = screen);
+		Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = ScoreScreen());
 		var clock = Obj("SpaceClock");
 		Add<Text>(clock);
 		Add<SpaceClock>(clock);

@@ -355,6 +355,12 @@ public class GameManager : MonoBehaviour
                     StartCoroutine(delayedBugSpawn(Random.Range(0, 2), Random.Range(0, 4)));
                 }
             }
+            if ((int)time == 270 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
+            }
         }
 
         //--------------------------------- LEVEL 2 AKA THE SHAKER LASER ---------------------------------
@@ -385,6 +391,12 @@ public class GameManager : MonoBehaviour
                 customAction1 = true;
                 aiHelper.playAudio(2);
                 StartCoroutine(actionCooldown(1.5f, customAction1));
+            }
+            if ((int)time == 340 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
             }
         }
 
@@ -549,6 +561,12 @@ public class GameManager : MonoBehaviour
                 StartCoroutine(actionCooldown(1.5f, customAction1));
                 GameObject.Find("RiotSound").GetComponent<AudioSource>().Play();
             }
+            if ((int)time == 350 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
+            }
         }
 
         //--------------------------------- LEVEL 4 AKA THE SQUEEZE ---------------------------------
@@ -575,6 +593,12 @@ public class GameManager : MonoBehaviour
                 customAction1 = true;
                 StartCoroutine(actionCooldown(1.5f, customAction1));
                 aiHelper.playAudio(4);
+            }
+            if ((int)time == 250 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
             }
         }
 
@@ -777,6 +801,12 @@ public class GameManager : MonoBehaviour
                     spawnPlane(Random.Range(0, 6));
                 }
             }
+            if ((int)time == 340 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
+            }
         }
 
         //--------------------------------- LEVEL 10 ---------------------------------
@@ -832,6 +862,12 @@ public class GameManager : MonoBehaviour
                 customAction1 = true;
                 StartCoroutine(actionCooldown(1.5f, customAction1));
                 GameObject.Find("AIHelper").GetComponent<AIHelper>().playAudio(2);
+            }
+            if ((int)time == 360 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
             }
         }
 
@@ -990,6 +1026,12 @@ public class GameManager : MonoBehaviour
                     if (item.GetComponent<UfoInvaderController>() != null)
                         if (!item.GetComponent<UfoInvaderController>().getIsShotDown()) item.GetComponent<UfoInvaderController>().killUfo();
                 }
+            }
+            if ((int)time == 230 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                endLevel(true, 1);
             }
         }
 

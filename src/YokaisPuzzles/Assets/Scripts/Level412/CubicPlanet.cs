@@ -54,5 +54,9 @@ public class CubicPlanet : MonoBehaviour
         {
             GameManager.instance.endLevel(false, 1); // on fait perdre le joueur
         }
+        else // S'il y a 5 cubes ou plus
+        {
+            GameManager.instance.endLevel(true, 1); // on fait gagner le joueur
+        }
     }
 }
