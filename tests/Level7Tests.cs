@@ -69,9 +69,10 @@ public class Level7Tests : LevelTest
 	static bool Lit(int part) => GameObject.Find("PlanetPart" + part + "Hologram").GetComponent<MeshRenderer>().enabled;
 
 	[Fact]
-	public void TimetableShakesTheSceneMakesItWeightlessOpensTheWallAndLightsTheFirstHologram()
+	public void TimetableShakesTheSceneMakesItWeightlessOpensTheWallAndLightsTheFirstHologramSayingLine3Once()
 	{
 		Load("Level7_Space", Space);
+		Find("AIHelper").GetComponent<AIHelper>().voiceLines[3] = Clip(3f);
 		StartLevel();
 		Transform cam = Camera.main.transform;
 		EngineHost.Run(5f, 0.1f);
@@ -85,7 +86,9 @@ public class Level7Tests : LevelTest
 		EngineHost.Run(6f, 0.1f);
 		Assert.True(GameObject.Find("MechanicalWall").GetComponent<MechanicalWall>().getIsFastOpen());
 		Assert.True(GameObject.Find("CockpitStatics").transform.position.y < 2f);
-		Assert.True(Lit(1));
+		Assert.True(Lit(1) && Said(3));
+		EngineHost.Run(2.4f, 0.1f); // asked for all through its 18th second, the 3 s line is said once, from 18 s to its end
+		Assert.False(Find("AIHelper").GetComponent<AudioSource>().isPlaying);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -26,7 +26,7 @@ public class StartAndDeliveryTests : HostTest
 		{
 			Add<GameManager>(Obj("GameManager"));
 			var go = Obj("AIHelper", "AIHelper");
-			Add<AudioSource>(go);
+			Add<AudioSource>(go, a => a.volume = 0.4f);
 			ai = Add<AIHelper>(go, a => { a.voiceLines = new AudioClip[10]; a.subtitles = new string[10]; a.subtitleText = Add<Text>(Obj("Subtitle")); });
 			for (int i = 0; i < 10; i++) { ai.voiceLines[i] = Clip(2); ai.subtitles[i] = "line " + i; }
 			for (int i = 0; i < 4; i++) Obj("BugSpawn" + i, "BugSpawnPoint");
@@ -36,16 +36,19 @@ public class StartAndDeliveryTests : HostTest
 	}
 
 	[Fact]
-	public void TimetableVoiceLinePlaysAtSavedVolumeWithItsSubtitleWhileItLasts()
+	public void TimetableVoiceLinePlaysAtItsVolumeTimesTheSavedOneWithItsSubtitleWhileItLasts()
 	{
-		PlayerPrefs.SetFloat("AIVolume", 0.4f);
+		PlayerPrefs.SetFloat("AIVolume", 0.5f);
 		Level1();
 		GameManager.instance.startLevel();
 		EngineHost.Run(53.5f, 0.1f); // level time 50: line 3
 		var voice = ai.GetComponent<AudioSource>();
 		Assert.True(voice.isPlaying);
 		Assert.Same(ai.voiceLines[3], voice.clip);
-		Assert.Equal(0.4f, voice.volume, 4);
+		Assert.Equal(0.2f, voice.volume, 4);
+		PlayerPrefs.SetFloat("AIVolume", 2f); // the slider at its top
+		ai.setVolume();
+		Assert.Equal(0.8f, voice.volume, 4);
 		Assert.True(ai.subtitleText.enabled);
 		Assert.Equal("line 3", ai.subtitleText.text);
 
@@ -71,7 +74,7 @@ public class StartAndDeliveryTests : HostTest
 		PlayerPrefs.SetFloat("AIVolume", 0.5f);
 		ai.setVolume();
 		Assert.True(ai.subtitleText.enabled);
-		Assert.Equal(0.5f, voice.volume, 4);
+		Assert.Equal(0.2f, voice.volume, 4);
 	}
 
 	[Fact]

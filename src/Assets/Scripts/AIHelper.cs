@@ -8,11 +8,13 @@ public class AIHelper : MonoBehaviour
     public Text subtitleText;
 
     private AudioSource audioSource;
+    private float originalVolume;
 
     // Use this for initialization
     void Start()
     {
         audioSource = GetComponent<AudioSource>();
+        originalVolume = audioSource.volume;
         subtitleText.enabled = false;
     }
 
@@ -28,9 +30,12 @@ public class AIHelper : MonoBehaviour
 
     public void playAudio(int id)
     {
+        // The same line still playing is left alone
+        if (audioSource.isPlaying && audioSource.clip == voiceLines[id]) return;
+
         audioSource.Stop();
         audioSource.clip = voiceLines[id];
-        audioSource.volume = PlayerPrefs.GetFloat("AIVolume", 1f);
+        audioSource.volume = originalVolume * PlayerPrefs.GetFloat("AIVolume", 1f);
         audioSource.Play();
 
         subtitleText.text = subtitles[id];
@@ -39,7 +44,7 @@ public class AIHelper : MonoBehaviour
 
     public void setVolume()
     {
-        audioSource.volume = PlayerPrefs.GetFloat("AIVolume", 1f);
+        audioSource.volume = originalVolume * PlayerPrefs.GetFloat("AIVolume", 1f);
     }
 
     public void setSubtitles()
