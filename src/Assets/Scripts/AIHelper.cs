@@ -35,7 +35,7 @@ public class AIHelper : MonoBehaviour
 
         audioSource.Stop();
         audioSource.clip = voiceLines[id];
-        audioSource.volume = originalVolume * PlayerPrefs.GetFloat("AIVolume", 1f);
+        setVolume();
         audioSource.Play();
 
         subtitleText.text = subtitles[id];
