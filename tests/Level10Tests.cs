@@ -33,6 +33,7 @@ public class Level10Tests : LevelTest
 		red = Laser("LaserRed", false);
 		green = Laser("LaserGreen", true);
 		lever = Obj("Lever");
+		lever.transform.rotation = Quaternion.Euler(0f, 90f, 0f); // set turned in the scene
 		Add<Rigidbody>(lever, r => r.useGravity = false);
 		Sound<LeverLaser>(lever, l =>
 		{
@@ -60,8 +61,9 @@ public class Level10Tests : LevelTest
 
 	void Pull(float angle)
 	{
-		lever.transform.rotation = Quaternion.Euler(angle, 0f, 0f); // the tentacle pulls the lever
+		lever.transform.rotation = Quaternion.Euler(angle, 90f, 0f); // the tentacle pulls the lever
 		EngineHost.Run(1f, 0.05f);
+		Assert.Equal(90f, lever.transform.rotation.eulerAngles.y, 1);
 	}
 
 	[Fact]

@@ -6,7 +6,8 @@ using Xunit;
 // noise drain it; the planet's panel decides the end.
 public class Level11Tests : LevelTest
 {
-	static readonly int[][] groups = { new[] { 1, 2, 3 }, new[] { 4, 3, 2 }, new[] { 5, 6, 7 }, new[] { 8, 7, 6 } };
+	static readonly int[][] patterns = { new[] { 1, 2, 3, 4 }, new[] { 4, 3, 2, 1 }, new[] { 5, 6, 7, 8 }, new[] { 8, 7, 6, 5 } };
+	readonly Texture[] shown = { new Texture(), new Texture(), new Texture(), new Texture() };
 	GameObject fiddle, phone, cradle;
 	NoiseSource noise;
 
@@ -17,7 +18,11 @@ public class Level11Tests : LevelTest
 		Add<TentacleController>(Obj("MouseFollower"));
 		GameObject strings = Obj("RightPanelMask");
 		Add<RawImage>(Obj("Image", null, strings));
-		Sound<PanelViolinStrings>(strings, p => p.pattern1 = p.pattern2 = p.pattern3 = p.pattern4 = Clip(3f));
+		Sound<PanelViolinStrings>(strings, p =>
+		{
+			p.pattern1 = p.pattern2 = p.pattern3 = p.pattern4 = Clip(3f);
+			p.pattern1A = p.pattern1B = shown[0]; p.pattern2A = p.pattern2B = shown[1]; p.pattern3A = p.pattern3B = shown[2]; p.pattern4A = p.pattern4B = shown[3];
+		});
 		GameObject planet = Obj("LeftPanelMask");
 		Add<RawImage>(Obj("Image", null, planet));
 		Add<Text>(Obj("Happiness", null, planet));
@@ -39,20 +44,25 @@ public class Level11Tests : LevelTest
 
 	static string Happiness => GameObject.Find("LeftPanelMask").GetComponentInChildren<Text>().text;
 
-	// The fiddlestick held by the tentacle plays the strings, group by group, until two patterns were played.
+	// The fiddlestick held by the tentacle plays these strings, one a frame.
+	void Play(params int[] strings)
+	{
+		foreach (int s in strings)
+		{
+			EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
+			EngineHost.Step();
+		}
+	}
+
+	// It plays the pattern that the panel shows until two patterns were played.
 	void PlayTwoPatterns()
 	{
-		for (int g = 0; g < 40; g++)
+		for (int n = 0; n < 3 && Happiness != "100"; n++)
 		{
-			foreach (int s in groups[g % 4])
-			{
-				EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
-				EngineHost.Step();
-			}
-			if (Happiness == "100") return;
 			EngineHost.Run(1f, 0.05f);
+			Play(patterns[System.Array.IndexOf(shown, GameObject.Find("RightPanelMask").GetComponentInChildren<RawImage>().texture)]);
 		}
-		Assert.Fail("two patterns not played");
+		Assert.Equal("100", Happiness);
 	}
 
 	[Fact]
@@ -63,12 +73,16 @@ public class Level11Tests : LevelTest
 		EngineHost.Run(6f, 0.1f);
 		Assert.Equal("60", Happiness);
 		RightClick(fiddle, 0.3f, 0.05f);
-		foreach (int s in groups[0]) EngineHost.Contact(fiddle, GameObject.Find("String_" + s));
+		Play(1, 2, 3);
+		Assert.Equal("60", Happiness); // three notes of the four
+		EngineHost.Run(1f, 0.05f); // longer than the 0.85 s reset, which the first right note stopped
+		Play(4);
 		Assert.Equal("80", Happiness);
 		Assert.True(GameObject.Find("RightPanelMask").GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(1f, gm.scoreFactor2);
-		EngineHost.Run(1f, 0.05f);
+		Play(2); // no pattern starts with it: a wrong note ends the combo
 		PlayTwoPatterns();
+		Assert.Equal(1f, gm.scoreFactor2);
 		EngineHost.Run(5.5f, 0.1f);
 		Assert.Equal(noise.phoneTex, noise.GetComponentInChildren<RawImage>().texture);
 		Assert.True(Said(2));

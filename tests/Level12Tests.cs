@@ -69,6 +69,21 @@ public class Level12Tests : LevelTest
 	}
 
 	[Fact]
+	public void ThePlanetsLongestSleepIsKeptForTheScore()
+	{
+		Load("Level12_ShootingGallery", Gallery);
+		StartLevel();
+		EngineHost.Run(6f, 0.1f);
+		EngineHost.Contact(bullet, planet);
+		Assert.InRange(gm.scoreFactor1, 0.8f, 1.2f);
+		while (!Sleeping()) EngineHost.Step(0.1f);
+		EngineHost.Run(3f, 0.1f);
+		EngineHost.Contact(bullet, planet);
+		Assert.InRange(gm.scoreFactor1, 2.9f, 3.2f); // the longer sleep, not the sum of the two
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void HoldingSpaceSkipsTheIntroEvenAfterTheAlarmWasSwitchedOff()
 	{
 		Load("Level12_ShootingGallery", Gallery);

@@ -21,6 +21,7 @@ public class Level4Tests : LevelTest
 		GameObject squeezable = Obj("SqueezeableObject");
 		Add<Squeezable>(squeezable);
 		lever = Obj("PumpLever");
+		lever.transform.rotation = Quaternion.Euler(0f, 90f, 0f); // set turned in the scene
 		Add<Rigidbody>(lever, r => r.useGravity = false);
 		Add<SqueezePumpLever>(lever, l => l.SqueezeableObject = squeezable);
 	}
@@ -30,8 +31,9 @@ public class Level4Tests : LevelTest
 	// The player swings the lever forward (odd swings) or back.
 	void Swing(int n)
 	{
-		lever.GetComponent<Rigidbody>().angularVelocity = new Vector3(n % 2 == 1 ? 3f : -3f, 0f, 0f);
+		lever.GetComponent<Rigidbody>().angularVelocity = lever.transform.right * (n % 2 == 1 ? 3f : -3f);
 		EngineHost.Run(0.4f);
+		Assert.Equal(90f, lever.transform.rotation.eulerAngles.y, 1);
 	}
 
 	[Fact]

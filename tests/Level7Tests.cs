@@ -72,7 +72,7 @@ public class Level7Tests : LevelTest
 	public void TimetableShakesTheSceneMakesItWeightlessOpensTheWallAndLightsTheFirstHologramSayingLine3Once()
 	{
 		Load("Level7_Space", Space);
-		Find("AIHelper").GetComponent<AIHelper>().voiceLines[3] = Clip(3f);
+		Find("AIHelper").GetComponent<AIHelper>().voiceLines[3] = Clip(0.3f);
 		StartLevel();
 		Transform cam = Camera.main.transform;
 		EngineHost.Run(5f, 0.1f);
@@ -83,12 +83,11 @@ public class Level7Tests : LevelTest
 		Assert.False(GameObject.Find("Desk").GetComponent<Rigidbody>().useGravity);
 		Assert.False(GameObject.Find("RadioModel").GetComponent<Rigidbody>().useGravity);
 		Assert.True(cam.GetComponent<AudioSource>().isPlaying);
-		EngineHost.Run(6f, 0.1f);
+		EngineHost.Run(5.6f, 0.1f);
 		Assert.True(GameObject.Find("MechanicalWall").GetComponent<MechanicalWall>().getIsFastOpen());
 		Assert.True(GameObject.Find("CockpitStatics").transform.position.y < 2f);
 		Assert.True(Lit(1) && Said(3));
-		EngineHost.Run(2.4f, 0.1f); // asked for all through its 18th second, the 3 s line is said once, from 18 s to its end
-		Assert.False(Find("AIHelper").GetComponent<AudioSource>().isPlaying);
+		Assert.False(Find("AIHelper").GetComponent<AudioSource>().isPlaying); // the short line of 18 s is said once, not again in that second
 		Assert.Empty(EngineHost.Errors);
 	}
 

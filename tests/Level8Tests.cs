@@ -95,6 +95,41 @@ public class Level8Tests : LevelTest
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// The tentacle takes the rattle and shakes it for 2.5 s.
+	void Rattle()
+	{
+		RightClick(rattle, 0.3f, 0.05f);
+		for (int i = 0; i < 25; i++)
+		{
+			handler.transform.position = new Vector3((1 - i % 2) * 0.2f, 0f, 0f);
+			EngineHost.Step(0.1f);
+		}
+	}
+
+	// The symbols are tagged as meteors, and no big planet is here.
+	[Fact]
+	public void ALaserShotAmongTheSymbolsFliesStraightOn()
+	{
+		Load("Level8_NightShift", () => NightShift());
+		Prefab("LaserShot", g => { Add<BoxCollider>(g); Add<LaserBeamController>(g); });
+		EngineHost.Step();
+		GameObject shot = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/LaserShot"), Vector3.zero, Quaternion.identity);
+		EngineHost.Run(0.2f);
+		Assert.True(shot.transform.position.y > 0.5f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheRattleShakenWhereNoStalkerIsJustRattles()
+	{
+		Load("Level8_NightShift", () => { NightShift(); stalker.SetActive(false); });
+		rattle.GetComponent<AudioSource>().clip = Clip(5f);
+		StartLevel();
+		Rattle();
+		Assert.True(rattle.GetComponent<AudioSource>().isPlaying);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void TheStalkerCreepsToThePlayerFrom52SecondsUnlessTheShakenRattleSpooksItBack()
 	{
@@ -104,12 +139,7 @@ public class Level8Tests : LevelTest
 		EngineHost.Run(56f, 0.1f);
 		Assert.InRange(Vector3.Distance(stalker.transform.position, start), 0.5f, 0.7f);
 
-		RightClick(rattle, 0.3f, 0.05f);
-		for (int i = 0; i < 25; i++)
-		{
-			handler.transform.position = new Vector3((1 - i % 2) * 0.2f, 0f, 0f);
-			EngineHost.Step(0.1f);
-		}
+		Rattle();
 		Assert.True(Vector3.Distance(stalker.transform.position, start) < 0.02f);
 		Assert.False(gm.isGameEnded);
 

@@ -72,6 +72,18 @@ public class Level9Tests : LevelTest
 	}
 
 	[Fact]
+	public void TheShortLineOf21SecondsIsSaidOnce()
+	{
+		Load("Level9_FlatEarth", FlatEarth);
+		Find("AIHelper").GetComponent<AIHelper>().voiceLines[2] = Clip(0.2f);
+		StartLevel();
+		EngineHost.Run(21.8f, 0.1f); // said once the 20 s plane's cooldown is over
+		Assert.True(Said(2));
+		Assert.False(Find("AIHelper").GetComponent<AudioSource>().isPlaying);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void AShuttleHittingAMeteorIsDestroyedAndResetsThePanel()
 	{
 		GameObject shuttle = Launch();

@@ -34,6 +34,17 @@ public class MechanicalWallRadioTests : HostTest
 		Assert.Equal(new Vector3(1, -1, 10), dr.transform.position);
 		Assert.Equal(new Vector3(-1, -1, 10), dl.transform.position);
 		Assert.Equal(Quaternion.identity, c.transform.rotation);
+
+		// Closed in its second phase, it opens again from the first: the centre turns before any part moves.
+		mw.open();
+		while (ul.transform.position == new Vector3(-1, 1, 10) && Time.time < 100) EngineHost.Step(0.05f);
+		mw.close();
+		EngineHost.Run(20, 0.05f);
+		Assert.True(mw.getIsClosed());
+		mw.open();
+		EngineHost.Run(1, 0.05f);
+		Assert.Equal(new Vector3(-1, 1, 10), ul.transform.position);
+		Assert.Equal(new Vector3(0, 0, 10), c.transform.position);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -75,6 +75,11 @@ public class StartAndDeliveryTests : HostTest
 		ai.setVolume();
 		Assert.True(ai.subtitleText.enabled);
 		Assert.Equal(0.2f, voice.volume, 4);
+
+		EngineHost.Run(1.5f);
+		ai.playAudio(2); // the same line still playing is not said again from its start
+		EngineHost.Run(0.6f);
+		Assert.False(voice.isPlaying);
 	}
 
 	[Fact]

@@ -51,7 +51,7 @@ public class SleepyPlanet : MonoBehaviour {
 			{
 				if ((Time.time - startTime) > GameManager.instance.scoreFactor1)
 				{
-					GameManager.instance.scoreFactor1 += (Time.time - startTime);
+					GameManager.instance.scoreFactor1 = (Time.time - startTime);
 				}
 				isSleeping = false;
 				zSleep.GetComponent<ParticleSystem>().Stop();

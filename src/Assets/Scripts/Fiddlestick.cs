@@ -41,13 +41,14 @@ public class Fiddlestick : GrabbaleController
 			transform.position = transform.parent.transform.position;
 
 			rotationX = calculateNegativeAngle(transform.rotation.eulerAngles.x);
-			rotationX = Mathf.Clamp(rotationX, 0.1f, -0.1f);
+			rotationX = Mathf.Clamp(rotationX, -0.1f, 0.1f);
 
 			rotationY = calculateNegativeAngle(transform.rotation.eulerAngles.y);
-			rotationY = Mathf.Clamp(rotationY, 5.0f, -5.0f);
+			rotationY = Mathf.Clamp(rotationY, -5.0f, 5.0f);
 
 			rotationZ = calculateNegativeAngle(transform.rotation.eulerAngles.z);
-			rotationZ = Mathf.Clamp(rotationZ, -89.0f, -90.0f);
+			rotationZ = Mathf.Clamp(rotationZ, -90.0f, -89.0f);
+			transform.rotation = Quaternion.Euler(rotationX, rotationY, rotationZ);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class LaserBeamController : MonoBehaviour {
                 if (target == null) {
                     target = meteors[i];
                 }
-                else if (Vector3.Distance(planet.transform.position, meteors[i].transform.position) < Vector3.Distance(planet.transform.position, target.transform.position)) {
+                else if (planet != null && Vector3.Distance(planet.transform.position, meteors[i].transform.position) < Vector3.Distance(planet.transform.position, target.transform.position)) {
                     target = meteors[i];
                 }
             }

@@ -42,7 +42,7 @@ public class LeverLaser : MonoBehaviour
         rotationX = calculateNegativeAngle(transform.rotation.eulerAngles.x);
         rotationX = Mathf.Clamp(rotationX, -30f, 30f);
 
-        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.y, transform.rotation.z);
+        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
 
         // When lever has pulled on a positive value and passed a threshold,
         // invoke a new laser sound and change color

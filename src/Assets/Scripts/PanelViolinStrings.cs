@@ -121,14 +121,14 @@ public class PanelViolinStrings : MonoBehaviour {
 		currentPattern[patternIndex] = id;
 
 		if (patternIndex == 0) {
-			StartCoroutine(delayedPaternReset());
+			StartCoroutine("delayedPaternReset");
 		}
 
 		// Compare it with the pattern the player needs to follow
 		if (currentPattern[patternIndex] == currentTargetPattern[patternIndex])
 		{
 			patternIndex++;
-			StopCoroutine(delayedPaternReset());
+			StopCoroutine("delayedPaternReset");
 		}
 		
 		// Otherwise reset the found pattern
@@ -137,8 +137,8 @@ public class PanelViolinStrings : MonoBehaviour {
 			resetCurrentPattern();
 		}
 
-		// Check if the correct pattern has been found
-		if (currentPattern.Length == currentTargetPattern.Length)
+		// Check the run once it has ended: the whole pattern played, or reset by a wrong note
+		if (patternIndex == currentTargetPattern.Length || patternIndex == 0)
 		{
 			// See how many mistakes the player made compared to the original pattern
 			float count = 0.0f;

@@ -63,7 +63,7 @@ public class PhantomFiddlestick : MonoBehaviour {
 	{
 		if (collision.gameObject.tag.Equals("Tentacle"))
 		{
-			Physics.IgnoreCollision(GetComponent<Collider>(), collision.collider, false);
+			Physics.IgnoreCollision(GetComponent<Collider>(), collision.collider);
 		}
 	}
 }

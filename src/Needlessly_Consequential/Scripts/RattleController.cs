@@ -71,7 +71,7 @@ public class RattleController : GrabbaleController
                         if(!stalker && GameObject.Find("Stalker")){
                             stalker = GameObject.Find("Stalker").GetComponent<StalkerController>();
                         }
-                        stalker.setSpooked();
+                        if(stalker) stalker.setSpooked();
                     }
                     if(!audioSource.isPlaying){
                         audioSource.Play();

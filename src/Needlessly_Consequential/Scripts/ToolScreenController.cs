@@ -44,7 +44,7 @@ public class ToolScreenController : MonoBehaviour
     public void setTexture(string texName)
     {
         if(audioSource != null && !texName.Equals("planetParts2") && (!texName.Equals("planetParts1") || !currentText.Equals("planetParts2"))){
-            if(texName.Contains("hammer2") && texName.Contains("hammer1") && texName.Contains("glue")){
+            if(texName.Contains("hammer2") || texName.Contains("hammer1") || texName.Contains("glue")){
                 audioSource.PlayOneShot(changeSound, 7.2f * PlayerPrefs.GetFloat("SFXVolume", 1f));
             } else {
                 audioSource.PlayOneShot(changeSound, PlayerPrefs.GetFloat("SFXVolume", 1f));

@@ -86,7 +86,7 @@ public class MechanicalWall : MonoBehaviour {
 		{
 			if(phaseOne)
 			{	
-				Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.x, Central.transform.rotation.y, -180), Time.deltaTime * speed * 1.2f);
+				Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.eulerAngles.x, Central.transform.rotation.eulerAngles.y, -180), Time.deltaTime * speed * 1.2f);
 				if (Mathf.Abs (Central.transform.rotation.z) >= 0.9992f && (UpperRight.transform.position != upperRightPositions[0]))
 				{
 					if (URplayed == false)
@@ -196,7 +196,7 @@ public class MechanicalWall : MonoBehaviour {
 			    DownRight.transform.position == downRightPositions[3] &&
 			    DownLeft.transform.position == downLeftPositions[3])
 			{
-				Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.x, Central.transform.rotation.y, centralOriginalRotation.z), Time.deltaTime * speed * 2);
+				Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.eulerAngles.x, Central.transform.rotation.eulerAngles.y, centralOriginalRotation.eulerAngles.z), Time.deltaTime * speed * 2);
 				if (Mathf.Abs (Central.transform.rotation.z) <= 0.005f)
 				{
 					isClosing = false;
@@ -208,7 +208,7 @@ public class MechanicalWall : MonoBehaviour {
 		
 		if (isFastOpen)
 		{
-			Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.x, Central.transform.rotation.y, -180), Time.deltaTime * speed);
+			Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.eulerAngles.x, Central.transform.rotation.eulerAngles.y, -180), Time.deltaTime * speed);
 			if (Mathf.Abs (Central.transform.rotation.z) >= 0.9f)
 			{
 				moveToPosition (Central, centralPositions[2], 0.3f);
@@ -231,7 +231,7 @@ public class MechanicalWall : MonoBehaviour {
 		
 		if (isOpenExceptRight)
 		{
-			Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.x, Central.transform.rotation.y, -180), Time.deltaTime * speed);
+			Central.transform.rotation = Quaternion.Slerp (Central.transform.rotation, Quaternion.Euler (Central.transform.rotation.eulerAngles.x, Central.transform.rotation.eulerAngles.y, -180), Time.deltaTime * speed);
 			if (Mathf.Abs (Central.transform.rotation.z) >= 0.9f)
 			{
 				moveToPosition (Central, centralPositions[2], 0.2f);
@@ -284,6 +284,9 @@ public class MechanicalWall : MonoBehaviour {
 			audioSource.PlayOneShot (mechanicalSoundLong, PlayerPrefs.GetFloat("SFXVolume", 1f));
 			isOpening = true;
 			phaseOne = true;
+			phaseTwo = false;
+			phaseThree = false;
+			URplayed = DRplayed = DLplayed = false;
 			isClosing = false;
 			isFastOpen = false;
 			isOpenExceptRight = false;

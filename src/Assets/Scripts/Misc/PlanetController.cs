@@ -43,7 +43,7 @@ public class PlanetController : MonoBehaviour {
 	}
 
 	private Object getRandomCity() {
-		switch (Random.Range(1, 4)) {	
+		switch (Random.Range(1, 5)) {	
 			case 1:
 				return city1;
 			case 2:

@@ -706,6 +706,8 @@ public class GameManager : MonoBehaviour
                 }
                 if ((int)time == 18 && !customAction1)
                 {
+                    customAction1 = true;
+                    StartCoroutine(actionCooldown(1.5f, customAction1));
                     GameObject.Find("PlanetPart1Hologram").GetComponent<MeshRenderer>().enabled = true;
                     aiHelper.playAudio(3);
                 }
@@ -773,7 +775,12 @@ public class GameManager : MonoBehaviour
                 StartCoroutine(actionCooldown(1.5f, customAction1));
                 spawnPlane(5);
             }
-            if ((int)time == 21 && !customAction1) GameObject.Find("AIHelper").GetComponent<AIHelper>().playAudio(2);
+            if ((int)time == 21 && !customAction1)
+            {
+                customAction1 = true;
+                StartCoroutine(actionCooldown(1.5f, customAction1));
+                GameObject.Find("AIHelper").GetComponent<AIHelper>().playAudio(2);
+            }
             if ((int)time == 40 && !customAction1)
             {
                 customAction1 = true;

@@ -22,7 +22,7 @@ public class LeverController : MonoBehaviour {
         transform.position = startPosition;
         rotationX = calculateNegativeAngle(transform.rotation.eulerAngles.x);
         rotationX = Mathf.Clamp(rotationX, -30, 30);
-        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.x, transform.rotation.z);
+        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
     }
 
     public void setDragPosition() {

@@ -33,7 +33,7 @@ public class SqueezePumpLever : MonoBehaviour
         transform.position = startPosition; // on force le levier à rester à sa position initiale en x,y,z afin d'empêcher le levier de se déplacer (glitch physique)
         rotationX = calculateNegativeAngle(transform.rotation.eulerAngles.x); // on calcul la copy module (voir calculateNegativeAngle) de l'angle sur l'axe des X de la rotation du levier physique
         rotationX = Mathf.Clamp(rotationX, -30, 30); // on force le levier à pas dépasser -30 a 30 degrées (recap. de la rotation de l'objet enfoncé avant après avoir été expulsé de la main du manipulateur)
-        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.y, transform.rotation.z); // on actualise la rotation de l'objet avec la valeur final de la variable rotationX
+        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z); // on actualise la rotation de l'objet avec la valeur final de la variable rotationX
 
         if(lastOnPositive == false && rotationX >= 8) // si l'objet est passé de négatif a positif
         {
