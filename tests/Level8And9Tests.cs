@@ -6,7 +6,7 @@ using Xunit;
 public class Level8And9Tests : LevelTest
 {
 	ButtonInfoScreen left, right;
-	GameObject door, planet;
+	GameObject door, planet, start;
 
 	void NightShift()
 	{
@@ -29,6 +29,11 @@ public class Level8And9Tests : LevelTest
 		}
 		left.otherButton = right;
 		right.otherButton = left;
+		GameObject cover = Obj("ButtonCover");
+		Add<Rigidbody>(cover, r => r.useGravity = false);
+		Add<BoxCollider>(cover);
+		Add<ButtonCover>(cover);
+		start = Sound<StartButton>(Obj("StartButton"), b => { b.cover = cover; b.pressed = Clip(); }).gameObject;
 	}
 
 	void Screen(ButtonInfoScreen button, string camera)
@@ -53,7 +58,12 @@ public class Level8And9Tests : LevelTest
 		Assert.NotNull(GameObject.Find("Introduction"));
 		Screen(left, "Camera3");
 		Assert.Equal("Camera_3", GameObject.Find("CameraString").GetComponent<Text>().text);
-		StartLevel();
+		GameObject.Find("ButtonCover").transform.rotation = Quaternion.Euler(-60f, 0f, 0f); // the tentacle lifts the cover
+		EngineHost.Step();
+		Press(start);
+		Assert.NotNull(GameObject.Find("Introduction")); // shown again as the level starts
+		EngineHost.Run(3.1f, 0.1f);
+		Assert.True(gm.isLevelStarted);
 		Screen(right, null);
 		Assert.Equal(1, left.currentScreen);
 		Screen(right, "Camera1");

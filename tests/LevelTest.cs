@@ -105,13 +105,15 @@ public abstract class LevelTest : HostTest
 	// The tentacle presses an object (a button) at speed.
 	protected void Press(GameObject button) => EngineHost.Contact(tentacle, button, new Vector3(0f, -3f, 0f));
 
-	// A right click while the tentacle end touches the item: picks it up, or drops the one held; then the given time runs.
+	// A right click, then the tentacle end touching the item in the physics step after that frame: picks it up, or the
+	// click drops the one held; then the given time runs.
 	protected void RightClick(GameObject touched = null, float seconds = 0.5f, float dt = 0.02f)
 	{
 		EngineHost.SetMouseButton(1, true);
-		if (touched != null) EngineHost.ContactStay(tentacle, touched);
 		EngineHost.Step();
 		EngineHost.SetMouseButton(1, false);
+		EngineHost.Step();
+		if (touched != null) EngineHost.ContactStay(tentacle, touched);
 		EngineHost.Run(seconds, dt);
 	}
 }

@@ -61,7 +61,8 @@ public class OptionsTests : HostTest
 	public void VideoAndGameplayOptionsReadSavedValuesSaveAndApplyEachSetting()
 	{
 		PlayerPrefs.SetFloat("ResolutionIndex", 1f);
-		PlayerPrefs.SetFloat("AntiAliasing", 2f);
+		QualitySettings.antiAliasing = 4; // the engine's, with none saved
+		PlayerPrefs.SetFloat("vSyncOption", 0f); // the first option saved, where the engine has 1
 		PlayerPrefs.SetFloat("QualityTexture", 1f);
 		PlayerPrefs.SetFloat("ScrollSensitivity", 0.7f);
 		PlayerPrefs.SetInt("DifficultySetting", 2);
@@ -90,7 +91,7 @@ public class OptionsTests : HostTest
 		EngineHost.Step();
 		Assert.True(v.fullscreenToggle.isOn);
 		Assert.Equal(3, v.resolutionDropdown.options.Count);
-		Assert.Equal(new[] { 1, 2, 1, 1 }, new[] { v.resolutionDropdown.value, v.antialiasingDropdown.value, v.vSyncDropdown.value, v.qualityTextureDropdown.value });
+		Assert.Equal(new[] { 1, 2, 0, 1 }, new[] { v.resolutionDropdown.value, v.antialiasingDropdown.value, v.vSyncDropdown.value, v.qualityTextureDropdown.value });
 		Assert.Equal(0.7f, g.scrollSlider.value);
 		Assert.Equal(new[] { 2, 1 }, new[] { g.difficultyDropdown.value, g.keyboardDropdown.value });
 		Assert.False(g.tentacleZControl.isOn);

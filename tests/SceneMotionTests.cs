@@ -48,8 +48,8 @@ public class SceneMotionTests : LevelTest
 		GameObject armNow = GameObject.Find("Arm");
 		Assert.Equal(1.1f, armNow.transform.position.x);
 		Assert.Equal(0.5f, armNow.GetComponent<AudioSource>().volume, 3);
-		Assert.Equal(Time.time, GameObject.Find("Slider").GetComponent<Slider>().value, 4);
-		Assert.Equal(0.5f * Time.time, GameObject.Find("Fill").GetComponent<Image>().color.g, 4); // red towards the full green
+		Assert.Equal(Time.time / 10, GameObject.Find("Slider").GetComponent<Slider>().value, 4); // full at 10 s, then back
+		Assert.Equal(0.5f * Time.time / 10, GameObject.Find("Fill").GetComponent<Image>().color.g, 4); // red towards the full green
 		Assert.False(GameObject.Find("Main Camera").GetComponent<RenderProbe>().litDuringRender);
 		Assert.True(light.enabled);
 

@@ -13,13 +13,19 @@ public class ScoreScreenTests : HostTest
 		EngineHost.Step();
 	}
 
-	// Level7_Space: the AI helper, the clock, the last planet part with its hologram, the tool screen and the score screen.
-	static void BuildSpace()
+	// The AI helper and the game manager with its score screen.
+	static void Manager()
 	{
 		var ai = Obj("AIHelper", "AIHelper");
 		Add<AudioSource>(ai);
 		Add<AIHelper>(ai, a => { a.voiceLines = new AudioClip[8]; a.subtitles = new string[8]; a.subtitleText = Add<Text>(Obj("Subtitles")); });
 		Add<GameManager>(Obj("GameManager"), g => g.scoreScreen = ScoreScreen());
+	}
+
+	// Level7_Space: the manager, the clock, the last planet part with its hologram and the tool screen.
+	static void BuildSpace()
+	{
+		Manager();
 		var clock = Obj("SpaceClock");
 		Add<Text>(clock);
 		Add<SpaceClock>(clock);
@@ -55,6 +61,22 @@ public class ScoreScreenTests : HostTest
 		Press();
 		EngineHost.Run(2.1f);
 		Assert.Equal("Excellent", PlayerPrefs.GetString("Level7PerformanceGrade", ""));
+		Press();
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AKeyAfterTheShootingGallerysScoreGoesBackToTheMainMenu()
+	{
+		EngineHost.RegisterScene("MainMenu", () => { });
+		Load("Level12_ShootingGallery", Manager);
+		EngineHost.Step();
+		GameManager.instance.endLevel(true, 1); // as the timetable does at 230 s
+		EngineHost.Run(1.1f);
+		Press();
+		Press();
+		EngineHost.Run(2.1f);
 		Press();
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.Empty(EngineHost.Errors);

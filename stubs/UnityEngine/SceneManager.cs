@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: scenes served from the build list that the host registers, loaded at the end of a step.
+using System.Linq;
+
 namespace UnityEngine.SceneManagement
 {
 	public struct Scene
@@ -36,6 +38,10 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) => EngineHost.resources.TryGetValue(path, out Object asset) ? asset : null;
+
+		// Every loaded object of that type, active or not: the scene's objects and their components, and the registered assets.
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+			EngineHost.Live().SelectMany(g => g.components.Prepend<Object>(g)).Concat(EngineHost.resources.Values).OfType<T>().ToArray();
 	}
 
 	public static class Debug

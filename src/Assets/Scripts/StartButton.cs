@@ -59,10 +59,12 @@ public class StartButton : MonoBehaviour {
                     isBeingPushed = true;
                     buttonCover.closeCoverAndDisabe();
                     audioSource.PlayOneShot(pressed, 1.5f * PlayerPrefs.GetFloat("SFXVolume", 1.0f));
-                    if (SceneManager.GetActiveScene().name.Equals("Level8_NightShift") && GameObject.Find("Introduction") != null)
+                    // The introduction waits inactive, which GameObject.Find does not see.
+                    GameObject introduction = System.Array.Find(Resources.FindObjectsOfTypeAll<GameObject>(), g => g.name.Equals("Introduction"));
+                    if (SceneManager.GetActiveScene().name.Equals("Level8_NightShift") && introduction != null)
                     {
                         // On 8th level introduction is played, as instruction of the game.
-                        GameObject.Find("Introduction").SetActive(true);
+                        introduction.SetActive(true);
                     }
                     GameManager.instance.startLevel();
                 }

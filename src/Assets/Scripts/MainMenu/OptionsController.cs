@@ -52,15 +52,15 @@ public class OptionsController : MonoBehaviour {
         // Radio Arrow
         float currentRadioVolSetting = PlayerPrefs.GetFloat("RadioVolume", 1f) * .5f * 300f * -1;
         radioVolArrow.transform.rotation = Quaternion.Euler(new Vector3(
-            radioVolArrow.transform.rotation.x,
-            radioVolArrow.transform.rotation.y,
+            radioVolArrow.transform.rotation.eulerAngles.x,
+            radioVolArrow.transform.rotation.eulerAngles.y,
             currentRadioVolSetting));
 
         // AI Arrow
         float currentAIVolSetting = PlayerPrefs.GetFloat("AIVolume", 1f) * .5f * 300f * -1;
         AIVolArrow.transform.rotation = Quaternion.Euler(new Vector3(
-            AIVolArrow.transform.rotation.x,
-            AIVolArrow.transform.rotation.y,
+            AIVolArrow.transform.rotation.eulerAngles.x,
+            AIVolArrow.transform.rotation.eulerAngles.y,
             currentAIVolSetting));
     }
 

@@ -48,11 +48,11 @@ public class OptionsVideoController : MonoBehaviour
         // Drop Downs
         resolutionDropdown.value = (int)PlayerPrefs.GetFloat("ResolutionIndex");
 
-        antialiasingDropdown.value = (int)PlayerPrefs.GetFloat("AntiAliasing") != 0 ? (int)PlayerPrefs.GetFloat("AntiAliasing") : QualitySettings.antiAliasing/2;
+        antialiasingDropdown.value = (int)PlayerPrefs.GetFloat("AntiAliasing", -1) != -1 ? (int)PlayerPrefs.GetFloat("AntiAliasing") : QualitySettings.antiAliasing/2;
         
-        vSyncDropdown.value = (int)PlayerPrefs.GetFloat("vSyncOption") != 0 ? (int)PlayerPrefs.GetFloat("vSyncOption") : QualitySettings.vSyncCount;
+        vSyncDropdown.value = (int)PlayerPrefs.GetFloat("vSyncOption", -1) != -1 ? (int)PlayerPrefs.GetFloat("vSyncOption") : QualitySettings.vSyncCount;
 
-        qualityTextureDropdown.value = (int)PlayerPrefs.GetFloat("QualityTexture") != 0 ? (int)PlayerPrefs.GetFloat("QualityTexture") : QualitySettings.masterTextureLimit;
+        qualityTextureDropdown.value = (int)PlayerPrefs.GetFloat("QualityTexture", -1) != -1 ? (int)PlayerPrefs.GetFloat("QualityTexture") : QualitySettings.masterTextureLimit;
     }
 
     public void setFullscreen(bool value)

@@ -196,7 +196,7 @@ public class ScoreScreen : MonoBehaviour {
 			if (SceneManager.GetActiveScene().name.Equals("Level11_Soundwave")) {
 				SceneManager.LoadScene("Level12_ShootingGallery");
 			}
-			if (SceneManager.GetActiveScene().name.Equals("Level7_Space")) {
+			if (SceneManager.GetActiveScene().name.Equals("Level7_Space") || SceneManager.GetActiveScene().name.Equals("Level12_ShootingGallery")) {
 				Cursor.visible = true;
 				SceneManager.LoadScene("MainMenu");
 			}

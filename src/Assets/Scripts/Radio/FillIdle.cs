@@ -18,7 +18,7 @@ public class FillIdle : MonoBehaviour
 
     void Update()
     {
-        Vector3 pos = Vector3.Lerp(new Vector3(0, 0, 0), new Vector3(10, 0, 0), Mathf.PingPong(Time.time, 10));
+        Vector3 pos = Vector3.Lerp(new Vector3(0, 0, 0), new Vector3(10, 0, 0), Mathf.PingPong(Time.time, 10) / 10);
         currentValue = pos.x;
 
         slider.value = currentValue / 10;

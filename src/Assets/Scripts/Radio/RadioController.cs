@@ -128,6 +128,7 @@ public class RadioController : MonoBehaviour
                 audioSource = GetComponent<AudioSource>();
             }
 
+            StopCoroutine("staticSoundAndNewSong");
             audioSource.Stop();
             currentSong = id;
             audioSource.volume = radioCustomVolume[currentSong] * radioVolume;

@@ -14,6 +14,8 @@ public class TentacleEndController : MonoBehaviour
 
     private bool isGrabCooldown;
     private bool isDragging;
+    // A right click of a frame, held for the next physics step's contacts
+    private bool isRightClicked, isGrabClick;
 
     // Start is called before the first frame update
     void Start()
@@ -24,6 +26,8 @@ public class TentacleEndController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (Input.GetMouseButtonDown(1)) isRightClicked = true;
+
         if(grabbedItem != null && Input.GetMouseButtonDown(1) && !grabbedItem.GetComponent<GrabbaleController>().isRotating && !isGrabCooldown)
         {
             grabbedItem.GetComponent<GrabbaleController>().isBeingUsed = false;
@@ -61,12 +65,18 @@ public class TentacleEndController : MonoBehaviour
 
     }
 
+    void FixedUpdate()
+    {
+        isGrabClick = isRightClicked;
+        isRightClicked = false;
+    }
+
     void OnCollisionStay(Collision target)
     {
         if (target.gameObject.tag.Equals("Grabbable") || target.gameObject.tag.Equals("floorCollision"))
         {
             //Pick up if not holding an item
-            if (Input.GetMouseButtonDown(1) && grabbedItem == null && !isGrabCooldown)
+            if (isGrabClick && grabbedItem == null && !isGrabCooldown)
             {
                 target.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 

@@ -414,6 +414,7 @@ public class MainMenuController : MonoBehaviour
 
             mainPanelController.backFromCredits();
             titleAnimator.SetBool("isAway", false);
+            StopCoroutine("startCreditsWithDelay");
             stopCredits();
         }
         else
