@@ -59,12 +59,11 @@ public class StartButton : MonoBehaviour {
                     isBeingPushed = true;
                     buttonCover.closeCoverAndDisabe();
                     audioSource.PlayOneShot(pressed, 1.5f * PlayerPrefs.GetFloat("SFXVolume", 1.0f));
-                    // The introduction waits inactive, which GameObject.Find does not see.
-                    GameObject introduction = System.Array.Find(Resources.FindObjectsOfTypeAll<GameObject>(), g => g.name.Equals("Introduction"));
-                    if (SceneManager.GetActiveScene().name.Equals("Level8_NightShift") && introduction != null)
+                    if (SceneManager.GetActiveScene().name.Equals("Level8_NightShift"))
                     {
-                        // On 8th level introduction is played, as instruction of the game.
-                        introduction.SetActive(true);
+                        // On 8th level introduction is played, as instruction of the game. It waits inactive, which GameObject.Find does not see.
+                        GameObject introduction = System.Array.Find(Resources.FindObjectsOfTypeAll<GameObject>(), g => g.name.Equals("Introduction"));
+                        if (introduction != null) introduction.SetActive(true);
                     }
                     GameManager.instance.startLevel();
                 }
