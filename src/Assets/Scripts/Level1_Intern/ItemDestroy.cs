@@ -61,8 +61,8 @@ public class ItemDestroy : MonoBehaviour {
 	void sendDelivery ()
 	{
 		isSendDeliveryCooldown = true;
-		GameObject GOR = (GameObject) Instantiate (DeliveryPistolPrefab, new Vector3(-9.13f, 3.88f, -6.47f), Quaternion.identity);
-		DeliveryController DC = GOR.transform.GetChild (0).GetComponent<DeliveryController> ();
+		GameObject delivery = (GameObject) Instantiate (DeliveryPistolPrefab, new Vector3(-9.13f, 3.88f, -6.47f), Quaternion.identity);
+		DeliveryController DC = delivery.transform.GetChild (0).GetComponent<DeliveryController> ();
 		StartCoroutine (prefabNameCooldown (DC, deliveryQueue[0]));
 		deliveryQueue.Remove (deliveryQueue[0]);
 		StartCoroutine ("sendDeliveryCooldown");

@@ -34,7 +34,7 @@ public class ScoreScreen : MonoBehaviour {
 	private float timer;
 	private float countInterval = 0.005f;
 
-	private float i = 0;
+	private float countedValue = 0;
 	private float scoreValue;
 	private bool factorsDisplayed = false;
 	private bool scoreDisplayed = false;
@@ -215,38 +215,38 @@ public class ScoreScreen : MonoBehaviour {
 			}
 			timer += Time.deltaTime;
 			if (timer >= countInterval && !factorsDisplayed) {
-				i += 9f;
-				if (i > GameManager.instance.scoreFactor1) {
+				countedValue += 9f;
+				if (countedValue > GameManager.instance.scoreFactor1) {
 					setVariableFactor(1);
 				} else {
-					variableFactor1.text = i.ToString();
+					variableFactor1.text = countedValue.ToString();
 				}
-				if (i > GameManager.instance.scoreFactor2) {
+				if (countedValue > GameManager.instance.scoreFactor2) {
 					setVariableFactor(2);
 				} else {
-					variableFactor2.text = i.ToString();
+					variableFactor2.text = countedValue.ToString();
 				}
 				
 				timer = 0;
-				if (i > GameManager.instance.scoreFactor1 && i > GameManager.instance.scoreFactor2) {
-					i = 0;
+				if (countedValue > GameManager.instance.scoreFactor1 && countedValue > GameManager.instance.scoreFactor2) {
+					countedValue = 0;
 					factorsDisplayed = true;
 				}
 				if (Input.anyKeyDown) {
-					i = 0;
+					countedValue = 0;
 					factorsDisplayed = true;
 					setVariableFactor(1);
 					setVariableFactor(2);
 				}
 			} else if (timer >= countInterval && !scoreDisplayed) {
-				i += 9f;
-				if (i > scoreValue || Input.anyKeyDown) {
+				countedValue += 9f;
+				if (countedValue > scoreValue || Input.anyKeyDown) {
 					finalScore.text = scoreValue.ToString("F0");
 					audioSource.Stop();
 					StartCoroutine("delayedStamp", scoreValue);
 					scoreDisplayed = true;
 				} else {
-					finalScore.text = i.ToString();
+					finalScore.text = countedValue.ToString();
 				}
 				timer = 0;
 			}

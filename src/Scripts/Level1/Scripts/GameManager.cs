@@ -1257,7 +1257,7 @@ public class GameManager : MonoBehaviour
     void spawnRobot(int spawnId)
     {
         GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("BugSpawnPoint");
-        GameObject bug = Instantiate(RobotPrefab, spawnPoints[spawnId].transform.position, spawnPoints[spawnId].transform.rotation) as GameObject;
+        GameObject robot = Instantiate(RobotPrefab, spawnPoints[spawnId].transform.position, spawnPoints[spawnId].transform.rotation) as GameObject;
     }
 
     // ---------------------------- LEVEL 7,8 ----------------------------
@@ -1278,7 +1278,7 @@ public class GameManager : MonoBehaviour
     void spawnPlane(int spawnId)
     {
         GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
-        System.Array.Sort(spawnPoints, comparespawnPointseObjectsByName);
+        System.Array.Sort(spawnPoints, compareGameObjectsByName);
 
         GameObject plane = Instantiate(PlanePrefab, spawnPoints[spawnId].transform.position, spawnPoints[spawnId].transform.rotation) as GameObject;
         Vector3 originalSize = plane.transform.localScale;
@@ -1286,7 +1286,7 @@ public class GameManager : MonoBehaviour
         plane.transform.localScale = originalSize;
     }
 
-    int comparespawnPointseObjectsByName(GameObject x, GameObject y)
+    int compareGameObjectsByName(GameObject x, GameObject y)
     {
         return x.name.CompareTo(y.name);
     }
