@@ -117,7 +117,7 @@ public class Level10Tests : LevelTest
 			EngineHost.Reset();
 			Load("Level10_TwoPlanets", TwoPlanets);
 			StartLevel();
-			GameObject.Find(panel).GetComponent<EggPanel>().setEggCount(500); // as 500 shells or eggs would
+			GameObject.Find(panel).GetComponent<EggPanel>().addEggs(500); // as 500 shells or eggs would
 			EngineHost.Run(3f, 0.05f);
 			Assert.True(Said(panel == "LeftPanelMask" ? 4 : 3));
 			Assert.False(gm.isGameEnded);

@@ -112,7 +112,7 @@ public class EggPanel : MonoBehaviour
         }
     }
 
-    public void setEggCount(int value)
+    public void addEggs(int value)
     {
         eggs += value;
         eggCount.text = eggs.ToString();

@@ -22,7 +22,7 @@ public class InfestedEgg : MonoBehaviour
         }
         if (GameObject.Find("MiddlePanelMask") != null)
         {
-            GameObject.Find("MiddlePanelMask").GetComponent<EggPanel>().setEggCount(1);
+            GameObject.Find("MiddlePanelMask").GetComponent<EggPanel>().addEggs(1);
         }
     }
 
@@ -52,7 +52,7 @@ public class InfestedEgg : MonoBehaviour
             Destroy(gameObject, 2.0f);
             if (GameObject.Find("MiddlePanelMask") != null)
             {
-                GameObject.Find("MiddlePanelMask").GetComponent<EggPanel>().setEggCount(-1);
+                GameObject.Find("MiddlePanelMask").GetComponent<EggPanel>().addEggs(-1);
             }
         }
     }

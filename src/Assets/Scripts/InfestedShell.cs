@@ -26,7 +26,7 @@ public class InfestedShell : MonoBehaviour
 
         if (GameObject.Find("LeftPanelMask") != null)
         {
-            GameObject.Find("LeftPanelMask").GetComponent<EggPanel>().setEggCount(1);
+            GameObject.Find("LeftPanelMask").GetComponent<EggPanel>().addEggs(1);
         }
             
 
@@ -68,7 +68,7 @@ public class InfestedShell : MonoBehaviour
             Destroy(this.gameObject, 2f);
             if (GameObject.Find("LeftPanelMask") != null)
             {
-                GameObject.Find("LeftPanelMask").GetComponent<EggPanel>().setEggCount(-1);
+                GameObject.Find("LeftPanelMask").GetComponent<EggPanel>().addEggs(-1);
             }
         }
     }

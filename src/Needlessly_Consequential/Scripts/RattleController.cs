@@ -14,7 +14,7 @@ public class RattleController : GrabbaleController
     private StalkerController stalker;
     private float rattleDuration;
     private float startTime;
-    private float distanceToTarget;
+    private float movedDistance;
     private bool preparingSoundDecrease;
 
     // Start is called before the first frame update
@@ -61,9 +61,9 @@ public class RattleController : GrabbaleController
             if(currentPosition != lastPosition){
                 Vector3 movingVector = currentPosition - lastPosition;
                 movingVector.y = 0;
-                distanceToTarget = movingVector.magnitude;
+                movedDistance = movingVector.magnitude;
                 
-                if(distanceToTarget > 0.1f){
+                if(movedDistance > 0.1f){
                     if(isDecreasingVolume){
                         startTime = Time.time;
                     }
@@ -77,7 +77,7 @@ public class RattleController : GrabbaleController
                         audioSource.Play();
                     }
                     
-                    audioSource.volume = distanceToTarget * 14f;
+                    audioSource.volume = movedDistance * 14f;
                     isDecreasingVolume = false;
                     
                 } else if(!preparingSoundDecrease){
@@ -121,7 +121,7 @@ public class RattleController : GrabbaleController
     {
         yield return new WaitForSeconds(1.1f);
         preparingSoundDecrease = false;
-        if(distanceToTarget < 0.11f){
+        if(movedDistance < 0.11f){
             isDecreasingVolume = true;
         }
     }

@@ -17,7 +17,7 @@ public class ToolScreenController : MonoBehaviour
     private AudioSource audioSource;
     private bool isPlanetParts;
     private bool isChangeCooldown;
-    private string currentText;
+    private string currentTexture;
 
     void Start()
     {
@@ -32,7 +32,7 @@ public class ToolScreenController : MonoBehaviour
         {
             StartCoroutine(changeCooldown());
 
-            if (currentText.Equals("planetParts1"))
+            if (currentTexture.Equals("planetParts1"))
             {
                 setTexture("planetParts2");
             } else {
@@ -43,7 +43,7 @@ public class ToolScreenController : MonoBehaviour
 
     public void setTexture(string texName)
     {
-        if(audioSource != null && !texName.Equals("planetParts2") && (!texName.Equals("planetParts1") || !currentText.Equals("planetParts2"))){
+        if(audioSource != null && !texName.Equals("planetParts2") && (!texName.Equals("planetParts1") || !currentTexture.Equals("planetParts2"))){
             if(texName.Contains("hammer2") || texName.Contains("hammer1") || texName.Contains("glue")){
                 audioSource.PlayOneShot(changeSound, 7.2f * PlayerPrefs.GetFloat("SFXVolume", 1f));
             } else {
@@ -52,7 +52,7 @@ public class ToolScreenController : MonoBehaviour
         }
         
         isPlanetParts = false;
-        currentText = texName;
+        currentTexture = texName;
 
         if (texName.Equals("glue"))
         {

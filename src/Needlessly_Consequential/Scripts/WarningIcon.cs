@@ -16,7 +16,7 @@ public class WarningIcon : MonoBehaviour
     private Text distanceText;
     private RawImage img;
     private bool isChangeCooldown;
-    private string currentText;
+    private string currentTexture;
     private bool isWarningPanel;
     private AudioSource audioSource;
 
@@ -27,7 +27,7 @@ public class WarningIcon : MonoBehaviour
         distanceText = distanceScreen.GetComponentInChildren<Text>();
         img = gameObject.transform.GetComponentInChildren<RawImage>();
         audioSource = GetComponent<AudioSource>();
-        currentText = string.Empty;
+        currentTexture = string.Empty;
     }
 
     void Update()
@@ -38,7 +38,7 @@ public class WarningIcon : MonoBehaviour
             {
                 StartCoroutine(changeCooldown());
 
-                if (currentText.Equals("empty"))
+                if (currentTexture.Equals("empty"))
                 {
                     setTexture("warning");
                 }
@@ -63,7 +63,7 @@ public class WarningIcon : MonoBehaviour
 
     public void setTexture(string texName)
     {
-        currentText = texName;
+        currentTexture = texName;
 
         if (texName.Equals("warning"))
         {

@@ -19,7 +19,7 @@ public class PlanetInhabitantController : MonoBehaviour {
 		planetController.attract(transform);
 		if (!selectionCooldown) {
 			selectionCooldown = true;
-			moveForce = setNewMoveForce();
+			moveForce = getNewMoveForce();
 			StartCoroutine("selectNewDirection");
 		}
 	}
@@ -29,7 +29,7 @@ public class PlanetInhabitantController : MonoBehaviour {
 		selectionCooldown = false;
 	}
 
-	private Vector3 setNewMoveForce() {
+	private Vector3 getNewMoveForce() {
 		return new Vector3(Random.value, Random.value, Random.value) + gameObject.transform.position;
 	}
 }
