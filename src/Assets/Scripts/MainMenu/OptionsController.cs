@@ -40,8 +40,7 @@ public class OptionsController : MonoBehaviour {
         radioSlider.value = PlayerPrefs.GetFloat("RadioVolume", 1f) * .5f;
         aiSlider.value = PlayerPrefs.GetFloat("AIVolume", 1f) * .5f;
         sfxSlider.value = PlayerPrefs.GetFloat("SFXVolume", 1f) * .5f;
-        bool aiSubtitlesVal = PlayerPrefs.GetInt("AISubtitles", 1) == 1 ? true : false;
-        aiSubtitles.isOn = aiSubtitlesVal;
+        aiSubtitles.isOn = PlayerPrefs.GetInt("AISubtitles", 1) == 1;
         
 
     }

@@ -35,8 +35,7 @@ public class OptionsGameplay : MonoBehaviour {
 
         keyboardDropdown.value = PlayerPrefs.GetInt("KeyboardSetting", 0);
 
-        bool alternativeTentacleZVal = PlayerPrefs.GetInt("AlternativeTentacleZ", 1) == 1 ? true : false;
-        tentacleZControl.isOn = alternativeTentacleZVal;
+        tentacleZControl.isOn = PlayerPrefs.GetInt("AlternativeTentacleZ", 1) == 1;
 
         Cursor.lockState = CursorLockMode.Confined;
     }

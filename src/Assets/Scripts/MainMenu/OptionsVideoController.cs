@@ -32,8 +32,7 @@ public class OptionsVideoController : MonoBehaviour
         StartCoroutine(delayedSoundPrermission());
 
         // Set the toggle
-        bool fullScreen = Screen.fullScreen;
-        fullscreenToggle.isOn = fullScreen;
+        fullscreenToggle.isOn = Screen.fullScreen;
 
         // Get all screen resolutions
         resolutions = Screen.resolutions;

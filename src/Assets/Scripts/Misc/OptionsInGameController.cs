@@ -31,19 +31,15 @@ public class OptionsInGameController : MonoBehaviour {
 
 		scrollSlider.value = PlayerPrefs.GetFloat("ScrollSensitivity", 0.5f);
 
-		bool tempBool = (PlayerPrefs.GetInt("AISubtitles", 1) == 1) ? true : false;
-		aiSubtitles.isOn = tempBool;
+		aiSubtitles.isOn = PlayerPrefs.GetInt("AISubtitles", 1) == 1;
 
-		tempBool = Screen.fullScreen;
-		fullscreenToggle.isOn = tempBool;
+		fullscreenToggle.isOn = Screen.fullScreen;
 
-		tempBool = (PlayerPrefs.GetInt("CursorLocked", 1) == 1) ? true : false;
-		cursorLock.isOn = tempBool;
+		cursorLock.isOn = PlayerPrefs.GetInt("CursorLocked", 1) == 1;
 
 		keyboardDropdown.value = PlayerPrefs.GetInt("KeyboardSetting", 0);
 
-		tempBool = (PlayerPrefs.GetInt("AlternativeTentacleZ", 1) == 1) ? true : false;
-		tentacleZControl.isOn = tempBool;
+		tentacleZControl.isOn = PlayerPrefs.GetInt("AlternativeTentacleZ", 1) == 1;
 	}
 
 	void Update () {

@@ -30,9 +30,7 @@ public class PlanetController : MonoBehaviour {
 
 	private void Update()
 	{
-		int keyboardSetting = PlayerPrefs.GetInt("KeyboardSetting", 0) == 0 ? 1 : 0;
-
-		if (keyboardSetting == 1) {
+		if (PlayerPrefs.GetInt("KeyboardSetting", 0) == 0) {
 			GetComponent<Rigidbody>().AddTorque(new Vector3(Input.GetAxis("Vertical") * speed, -Input.GetAxis("Horizontal") * speed));
 		} else {
 			GetComponent<Rigidbody>().AddTorque(new Vector3(Input.GetAxis("VerticalAlt") * speed, -Input.GetAxis("HorizontalAlt") * speed));
