@@ -73,6 +73,12 @@ public class Level5Tests : LevelTest
 		float z = drone.transform.position.z;
 		EngineHost.Run(1f);
 		Assert.True(Quaternion.Angle(stick.transform.rotation, Quaternion.identity) < 0.5f && drone.transform.position.z - z < 0.05f);
+
+		EngineHost.Contact(tentacle, stick);
+		stick.GetComponent<Rigidbody>().angularVelocity = new Vector3(3f, -0.05f, 0f);
+		z = drone.transform.position.z;
+		EngineHost.Run(1f);
+		Assert.True(drone.transform.position.z - z > 0.5f);
 		Assert.Empty(EngineHost.Errors);
 	}
 

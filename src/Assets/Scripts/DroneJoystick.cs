@@ -29,7 +29,7 @@ public class DroneJoystick : MonoBehaviour {
         rotationX = Mathf.Clamp(rotationX, -20, 20);      // -dytis ir pilvas 
         rotationZ = Mathf.Clamp(rotationZ, -20, 20);      // -kaire ir desine
 
-        transform.rotation = Quaternion.Euler(rotationX, transform.rotation.eulerAngles.y, rotationZ);      
+        transform.rotation = Quaternion.Euler(rotationX, calculateNegativeAngle(transform.rotation.eulerAngles.y), rotationZ);      
 
         if (!isTouched) {
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 0, 0), speed * Time.deltaTime);
